@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ShowSkin : MonoBehaviour {
+
+  public Animator skinSpriteAnimator;
+
+	public void ShowSkinSprite () 
+  {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestScript : MonoBehaviour {
+
+	public ArrayLayout data;
+
+
+
+}
