@@ -14,7 +14,7 @@ public class CharacterButton : MonoBehaviour {
             else {
                 RandomPongo.SetActive(false);
                 currentSkinSprite.gameObject.SetActive(true);
-                currentSkinSprite.sprite2D = PongoSkinsSprites.Instance.GetSprite((int)Unit.unitType.PONGO, PlayerData.Instance.pongoCurrentSkin);
+                currentSkinSprite.sprite2D = PongoSkinsSprites.Instance.GetSprite((int)Unit.unitType.pongo, PlayerData.Instance.pongoCurrentSkin);
             }
         }
 	}

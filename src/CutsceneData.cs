@@ -1,23 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-[System.Serializable]
-public class Cutscene
-{
-	public List<DialogCutscene> dialogs;
-}
-
-[System.Serializable]
-public class DialogCutscene
-{
-	public string text;
-	public int appearance;
-	public DialogCutscene(string t, int p)
-	{
-		text = t;
-		appearance = p;
-	}
-}
 
 public class CutsceneData : MonoBehaviour {
 

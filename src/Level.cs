@@ -274,8 +274,8 @@ public class Level
     }
 
     /// <summary>
-    /// Turns (i, j) into (height-1-j, width-1-i) and swaps width and height. E.g. in a 3x2 map,
-    /// cell (0,0) lands at (1,2) of the new 2x3 map.
+    /// Turns (i, j) into (height-1-j, i), a turn of 90 degrees, and swaps width and height. E.g. in a
+    /// 3x2 map, cell (0,0) lands at (1,0) of the new 2x3 map.
     /// </summary>
     public void Rotate()
     {
@@ -284,9 +284,9 @@ public class Level
         {
             for (int j = 0; j < height; j++)
             {
-                newBoardMap[height - 1 - j, width -1 - i] = boardMap[i, j].Clone();
-                if(newBoardMap[height - 1 - j, width -1 - i].state > 0 )
-                    Debug.Log("newBoardMap state: " + newBoardMap[height - 1 - j, width -1 - i].state);
+                newBoardMap[height - 1 - j, i] = boardMap[i, j].Clone();
+                if(newBoardMap[height - 1 - j, i].state > 0 )
+                    Debug.Log("newBoardMap state: " + newBoardMap[height - 1 - j, i].state);
                 if(boardMap[i, j].state > 0 )
                     Debug.Log("boardMap state: " + boardMap[i, j].state);
             }
@@ -298,7 +298,7 @@ public class Level
         {
             for (int j = 0; j < height; j++)
             {
-                newUnitMap[height - 1 - j, width - 1 - i] = unitMap[i, j];
+                newUnitMap[height - 1 - j, i] = unitMap[i, j];
             }
         }
         unitMap = newUnitMap;
@@ -308,7 +308,7 @@ public class Level
         {
             for (int j = 0; j < height; j++)
             {
-                newPropMap[height - 1 - j, width - 1 - i] = propMap[i, j];
+                newPropMap[height - 1 - j, i] = propMap[i, j];
             }
         }
         propMap = newPropMap;
@@ -318,7 +318,7 @@ public class Level
         {
             for (int j = 0; j < height; j++)
             {
-                newThingMap[height - 1 - j, width - 1 - i] = thingMap[i, j];
+                newThingMap[height - 1 - j, i] = thingMap[i, j];
             }
         }
         thingMap = newThingMap;

@@ -87,10 +87,6 @@ public class LevelDesignScreen : MonoBehaviour, IScreen
         BoardManager.Instance.ClearAll();
         gameObject.SetActive(true);
         mode = modes.boardMode;
-        boardPieces = new GameObject[currentLevel.width, currentLevel.height];
-        units = new GameObject[currentLevel.width, currentLevel.height];
-        props = new GameObject[currentLevel.width, currentLevel.height];
-        things = new GameObject[currentLevel.width, currentLevel.height];
         LevelToOpen = 1;
 
         LevelDesigning = true;
@@ -99,6 +95,10 @@ public class LevelDesignScreen : MonoBehaviour, IScreen
         if (currentLevel == null || currentLevel.height == 0)
         {
             currentLevel = new Level(6, 10);
+            boardPieces = new GameObject[currentLevel.width, currentLevel.height];
+            units = new GameObject[currentLevel.width, currentLevel.height];
+            props = new GameObject[currentLevel.width, currentLevel.height];
+            things = new GameObject[currentLevel.width, currentLevel.height];
             BoardManager.Instance.initializeLevel(currentLevel);
         }
         else
@@ -378,7 +378,7 @@ public class LevelDesignScreen : MonoBehaviour, IScreen
 
                         // Any terrain other than simpleBlock removes the unit standing on the
                         // cell, in both the scene and unitMap.
-                        if (go.GetComponent<TerrainBlock>().type != TerrainBlock.terrainType.simpleBlock)
+                        if (go.GetComponent<TerrainBlock>().type != TerrainBlock.terrainType.empty)
                         {
                             if (units[x, y] != null)
                             {

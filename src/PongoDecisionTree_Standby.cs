@@ -19,7 +19,7 @@ public class PongoDecisionTree_Standby : StateMachineBehaviour {
         if ( animator.GetBool("Decision made") && !localAI.actionTree.GetBool("Walking") && !localAI.unit.outOfGame )
         {
             // Short-circuit evaluation means the cast to AICraw only happens for craw units.
-            if ( localAI.unit.type != Unit.unitType.craw || ((AICraw)localAI).state == AICraw.state.standBy )
+            if ( localAI.unit.type != Unit.unitType.craw || ((AICraw)localAI).state == AICraw.State.wandering )
             {
                 // Resets the "Decision made" parameter of the Animator
                 animator.SetBool("Decision made", false);

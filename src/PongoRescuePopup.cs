@@ -13,7 +13,7 @@ public class PongoRescuePopup : MonoBehaviour {
         
     }
     void SetEvent(PopupEvent popupEvent) {
-        if (popupEvent.type == PopupEvent.eventType.HELP) {
+        if (popupEvent.type == PopupEvent.eventType.PongoTrapped) {
             AudioManager.Instance.PlaySound("HELP1");
             titleLabel.text = Localization.Get("Help!");
             messageLabel.text = Localization.Get("clear_to_rescue");
@@ -32,7 +32,7 @@ public class PongoRescuePopup : MonoBehaviour {
         messageLabel.text = Localization.Get("skin" + pongoIndex + "_rescue_description");
         eggSprite.SetActive(false);
         headerSprite.gameObject.SetActive(true);
-        headerSprite.sprite2D = PongoSkinsSprites.Instance.GetSprite((int)(Unit.unitType.PONGO), pongoIndex);
+        headerSprite.sprite2D = PongoSkinsSprites.Instance.GetSprite((int)(Unit.unitType.pongo), pongoIndex);
     }
     public void Hide() {
         gameObject.SetActive(false);

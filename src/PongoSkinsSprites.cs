@@ -7,6 +7,8 @@ using System.Collections.Generic;
 public class PongoSkinsSprites : MonoBehaviour
 {
 	public static PongoSkinsSprites Instance;
+	// Sprite indexes passed to GetSprite; 9 is the skin portrait.
+	public static class Sprites { public const int skins = 9; }
 	
 	
 	//define how many sprites per skin's file in skins file

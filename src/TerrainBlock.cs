@@ -79,7 +79,7 @@ public class TerrainBlock : MonoBehaviour {
 			}
 			if(thing != null){
 				// Only a Pongo collects a thing; other units just cover it until they leave.
-				if(unit.type == Unit.unitType.Pongo){
+				if(unit.type == Unit.unitType.pongo){
 					thing.CollisionAction(this);
 					thing = null;
 				}

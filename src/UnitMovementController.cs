@@ -156,7 +156,7 @@ public class UnitMovementController : MonoBehaviour
     }
     private void ShowDust(Util.direction direction){
         int order = unit.unitAppearance.spriteLayers[0].sortingOrder;
-        if(unit.currentDirection == Util.direction.west){
+        if(unit.currentDirection == Util.direction.left){
             order += Util.LineLength();
         }
         EffectManager.Instance.SetEffect(EffectManager.effectName.dust, transform.position, order + 1, direction);
@@ -168,7 +168,7 @@ public class UnitMovementController : MonoBehaviour
     }
     private void ShowLittleDust(Util.direction direction){
         int order = unit.unitAppearance.spriteLayers[0].sortingOrder;
-        if(unit.currentDirection == Util.direction.west){
+        if(unit.currentDirection == Util.direction.left){
             order += Util.LineLength();
         }
         EffectManager.Instance.SetEffect(EffectManager.effectName.littleDust, transform.position, order + 1, direction);

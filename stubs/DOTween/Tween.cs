@@ -1,0 +1,158 @@
+// Stand-in for DOTween's tween types: Tween (time, loops), Tweener/TweenerCore (one value from its
+// start to an end, with DOTween's default OutQuad ease) and Sequence (tweens placed on a timeline).
+using System;
+using System.Collections.Generic;
+using DG.Tweening.Core;
+
+namespace DG.Tweening
+{
+    public abstract class Tween
+    {
+        internal float duration;
+        internal int loops = 1;
+        internal LoopType loopType = LoopType.Restart;
+        internal bool isRelative;
+        internal bool started;
+        internal float elapsed;
+        internal float sequenceStart;
+
+        internal float FullDuration
+        {
+            get { return loops < 0 ? float.PositiveInfinity : duration * loops; }
+        }
+
+        // Reads the start values, on the tween's first update.
+        internal abstract void Startup();
+
+        // Shows the tween at `time` seconds into one loop.
+        internal abstract void Apply(float time);
+
+        // Shows the tween at `time` seconds into its whole play, loops included
+        // (Incremental loops play as Restart here).
+        internal void Goto(float time)
+        {
+            if (!started)
+            {
+                started = true;
+                Startup();
+            }
+            float full = FullDuration;
+            time = Math.Max(0f, Math.Min(time, full));
+            int loop = 0;
+            float local = duration;
+            if (time >= full)
+            {
+                loop = Math.Max(loops, 1) - 1;
+            }
+            else if (duration > 0f)
+            {
+                loop = (int)(time / duration);
+                local = time - loop * duration;
+            }
+            if (loopType == LoopType.Yoyo && loop % 2 == 1) local = duration - local;
+            Apply(local);
+        }
+
+        // True once the tween has played to its end.
+        internal bool Advance(float deltaTime)
+        {
+            elapsed += deltaTime;
+            Goto(elapsed);
+            return elapsed >= FullDuration;
+        }
+    }
+
+    public abstract class Tweener : Tween
+    {
+    }
+
+    public sealed class Sequence : Tween
+    {
+        readonly List<Tween> tweens = new List<Tween>();
+        float lastStart;
+
+        internal Sequence()
+        {
+        }
+
+        internal void Place(float at, Tween tween)
+        {
+            DOTween.Unplay(tween);
+            tween.sequenceStart = at;
+            tweens.Add(tween);
+            lastStart = at;
+            duration = Math.Max(duration, at + tween.FullDuration);
+        }
+
+        internal float LastStart
+        {
+            get { return lastStart; }
+        }
+
+        internal override void Startup()
+        {
+        }
+
+        // A tween not reached yet keeps its target untouched until it is.
+        internal override void Apply(float time)
+        {
+            foreach (Tween tween in tweens)
+            {
+                float local = time - tween.sequenceStart;
+                if (local < 0f && !tween.started) continue;
+                tween.Goto(local);
+            }
+        }
+    }
+}
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+
+    public delegate void DOSetter<in T>(T pNewValue);
+
+    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
+    {
+        readonly Func<T2> getter;
+        readonly Action<T2> setter;
+        readonly Func<T2, T2, T2> add;
+        readonly Func<T2, T2, float, T2> lerp;
+        T2 startValue;
+        T2 endValue;
+
+        internal TweenerCore(Func<T2> getter, Action<T2> setter, T2 endValue, float duration, Func<T2, T2, T2> add, Func<T2, T2, float, T2> lerp)
+        {
+            this.getter = getter;
+            this.setter = setter;
+            this.endValue = endValue;
+            this.duration = duration;
+            this.add = add;
+            this.lerp = lerp;
+        }
+
+        internal override void Startup()
+        {
+            startValue = getter();
+            if (isRelative) endValue = add(startValue, endValue);
+        }
+
+        internal override void Apply(float time)
+        {
+            float t = duration > 0f ? time / duration : 1f;
+            t = 1f - (1f - t) * (1f - t);
+            setter(lerp(startValue, endValue, t));
+        }
+    }
+}
+
+namespace DG.Tweening.Plugins.Options
+{
+    public struct VectorOptions
+    {
+    }
+
+    public struct QuaternionOptions
+    {
+    }
+}

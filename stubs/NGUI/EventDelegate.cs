@@ -1,0 +1,66 @@
+// Stand-in for NGUI's EventDelegate: a callback (a delegate, or a method named on a component)
+// kept in the lists of buttons, sliders and tweens, and run by Execute.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    Callback mCallback;
+    MonoBehaviour mTarget;
+    string mMethodName;
+
+    public EventDelegate(Callback call)
+    {
+        mCallback = call;
+    }
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+    }
+
+    public bool Execute()
+    {
+        if (mCallback != null)
+        {
+            mCallback();
+            return true;
+        }
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        MethodInfo method = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+        if (method == null) return false;
+        method.Invoke(mTarget, null);
+        return true;
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        // A callback may change the list; run the ones it held when called.
+        foreach (EventDelegate del in list.ToArray())
+        {
+            if (del != null) del.Execute();
+        }
+    }
+
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        list.Clear();
+        return Add(list, callback);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        foreach (EventDelegate del in list)
+        {
+            if (del.mCallback == callback) return del;
+        }
+        EventDelegate added = new EventDelegate(callback);
+        list.Add(added);
+        return added;
+    }
+}
