@@ -4,13 +4,13 @@
 //   key NAME                     a key pressed for one frame: a KeyCode name (Escape is Android's
 //                                back) or an input name ("up"); wheelup / wheeldown turn the wheel
 //   press Type.Method [args] [@name|@N]  the button wired to that handler: the method called on
-//                                that component in the scene (an active one first; @name picks one
-//                                by object name, @N the N-th). With a field or property and one
+//                                that component on an active object of the scene (@name picks one
+//                                by object name, @N the N-th in hierarchy order). With a field or property and one
 //                                value it sets it, e.g. `press UISlider.value 0.3 @musicVolumeBar`
 //                                moves a slider, `press UILabel.text 2 @levelLabel` types in a field.
 //   wait S                       S seconds of frames
-//   show                         the current screen, open windows, active labels and, in a match
-//                                or the editor, the board
+//   show                         the current screen, the music playing, open windows, active labels
+//                                and, in a match or the editor, the board
 // After tap, key and press, Settle seconds of frames (0.5 s) run so the action takes effect.
 using System;
 using System.Collections.Generic;
@@ -120,7 +120,7 @@ public class Player
             return "press: no type " + typeName;
         Component component = Pick(type, pick);
         if (component == null)
-            return "press: no " + typeName + (pick != null ? " @" + pick : "") + " in the scene";
+            return "press: no active " + typeName + (pick != null ? " @" + pick : "");
 
         foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
         {
@@ -133,7 +133,15 @@ public class Player
                 ok = TryParse(args[i], parameters[i].ParameterType, out values[i]);
             if (!ok)
                 continue;
-            method.Invoke(method.IsStatic ? null : component, values);
+            try
+            {
+                method.Invoke(method.IsStatic ? null : component, values);
+            }
+            catch (TargetInvocationException e)
+            {
+                // As Unity does with a button handler that throws: logged, and the game goes on.
+                Debug.LogException(e.InnerException);
+            }
             return null;
         }
         if (args.Count == 1)
@@ -164,12 +172,11 @@ public class Player
         return null;
     }
 
-    // An active component of that type first; @N picks the N-th, @name the one on that object.
+    // A component of that type on an active object (a player presses only what shows); @N picks
+    // the N-th, @name the one on that object.
     static Component Pick(Type type, string pick)
     {
-        List<Component> all = Components(type).ToList();
-        List<Component> active = all.Where(c => c.gameObject.activeInHierarchy).ToList();
-        List<Component> pool = active.Count > 0 ? active : all;
+        List<Component> pool = Components(type).Where(c => c.gameObject.activeInHierarchy).ToList();
         if (pick == null)
             return pool.FirstOrDefault();
         int n;
@@ -226,12 +233,18 @@ public class Player
     {
         StringBuilder text = new StringBuilder();
         text.Append("screen: ").Append(ScreenManager.Instance.currentScreen).Append('\n');
+        AudioSource music = AudioManager.Instance.musicSource;
+        if (music.isPlaying && music.clip != null)
+            text.Append("music: ").Append(music.clip.name).Append('\n');
         List<string> open = GameScene.overlays.Where(o => o != null && o.activeInHierarchy).Select(o => o.name).ToList();
         if (open.Count > 0)
             text.Append("open: ").Append(string.Join(", ", open)).Append('\n');
+        // Of the shops' pages only the one centred in view shows.
+        ShopsScreen shops = ScreenManager.Instance.shopsScreen;
+        List<Transform> hidden = shops.shops.Where((page, i) => i != (int)shops.currentShop).ToList();
         foreach (UILabel label in Components(typeof(UILabel)).Cast<UILabel>())
         {
-            if (!label.gameObject.activeInHierarchy || string.IsNullOrEmpty(label.text))
+            if (!label.gameObject.activeInHierarchy || string.IsNullOrEmpty(label.text) || hidden.Any(page => label.transform.IsChildOf(page)))
                 continue;
             Transform parent = label.transform.parent;
             text.Append("  ").Append(parent != null ? parent.name + "/" : "").Append(label.name)

@@ -81,12 +81,10 @@ public class LevelReader : MonoBehaviour
                     {
                         PongoSkinsSprites.Instance.SetSkin(unit.unitAppearance, PlayerData.Instance.pongoCurrentSkin);
                     }
-                    unit.UpdatePosition();
                     unit.ChangeDirection(level.unitMap[x, y].direction);
                     CustomDefineTurnOrientation.Instance.DefineTurnOrientation(unit);
-                    unit.terrainBlock = BoardManager.board[x, y];
-                    BoardManager.board[x, y].unit = unit;
-                    unit.unitAppearance.AdjustDepth(y);
+                    // Its cell and direction become its start, where a restart puts it back.
+                    unit.Initialize2();
                     if (unit.enemy)
                     {
                         match.enemyUnits.Add(unit);

@@ -128,6 +128,9 @@ namespace UnityEngine
             {
                 Time.fixedD += Time.fixedDeltaTime;
                 Pass(all, "FixedUpdate");
+                foreach (Component c in all)
+                    if (c is Animator a && !a.destroyed && a.enabledState && a.updateMode == AnimatorUpdateMode.AnimatePhysics)
+                        a.Step(Time.fixedDeltaTime);
             }
             Time.inFixed = false;
             Time.deltaTime = delta;
@@ -136,7 +139,7 @@ namespace UnityEngine
             RunCoroutines(false);
             RunScheduled();
             foreach (Component c in all)
-                if (c is Animator a && !a.destroyed && a.enabledState)
+                if (c is Animator a && !a.destroyed && a.enabledState && a.updateMode != AnimatorUpdateMode.AnimatePhysics)
                     a.Step(a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
             Pass(all, "LateUpdate");
             RunCoroutines(true);

@@ -264,8 +264,8 @@ namespace UnityEngine
         [NonSerialized] double startedAt;
         [NonSerialized] public AudioClip lastOneShot;
 
-        public bool isPlaying => playing && isActiveAndEnabled
-            && (loop || clip == null || clip.length <= 0f || Time.unscaledD - startedAt < clip.length);
+        public bool isPlaying => playing && isActiveAndEnabled && clip != null
+            && (loop || Time.unscaledD - startedAt < clip.length);
         public float time => playing ? (float)(Time.unscaledD - startedAt) : 0f;
 
         public void Play() { playing = true; startedAt = Time.unscaledD; }
