@@ -15,6 +15,12 @@ public static partial class GameScene
     public static readonly List<GameObject> roots = new List<GameObject>();
 
     /// <summary>
+    /// Buttons whose handler sits on another object, hidden until the button opens it: the button's
+    /// object and the handler's component (Player presses them while the button shows).
+    /// </summary>
+    public static readonly List<KeyValuePair<GameObject, Component>> wired = new List<KeyValuePair<GameObject, Component>>();
+
+    /// <summary>
     /// Windows and popups drawn over a screen; `show` names the open ones.
     /// </summary>
     public static readonly List<GameObject> overlays = new List<GameObject>();
@@ -46,6 +52,7 @@ public static partial class GameScene
         EngineLoop.Reset();
         roots.Clear();
         overlays.Clear();
+        wired.Clear();
         widgetOwners.Clear();
         uiController = null;
         EngineLoop.LoadScene(BuildObjects);
@@ -93,6 +100,8 @@ public static partial class GameScene
         cameraController.animator = Animated(mainCamera.gameObject);
         matchManager.CameraPosition = mainCamera.transform;
         matchManager.cameraController = cameraController;
+        // What the inspector holds for a level field: an empty level (height 0).
+        matchManager.currentLevel = new Level();
         // The editor's own camera, fixed over its 6 x 10 level.
         Camera editorCamera = Add<Camera>(Go(null, "EditorCameraRig").transform, "EditorCamera");
         editorCamera.orthographic = true;
@@ -147,6 +156,7 @@ public static partial class GameScene
         // Active at load: its Awake opens the empty editor level, ScreenManager.Start hides it.
         LevelDesignScreen editor = Widget<LevelDesignScreen>(uiRoot, "LevelDesignScreen");
         editor.thisCamera = editorCamera;
+        editor.currentLevel = new Level();
         editor.LevelDesignGUI = Go(editor.transform, "LevelDesignGUI");
         editor.areaGUI = editor.LevelDesignGUI.transform;
         editor.LevelDesignGUI.AddComponent<LevelDesignHoverGUI>();
@@ -214,7 +224,7 @@ public static partial class GameScene
         match.darknessWin.gameObject.SetActive(false);
         match.newChapterObject = Go(t, "newChapterObject", false);
         match.tipWindow = Widget<TipWindow>(t, "TipWindow", false);
-        overlays.Add(match.tipWindow.gameObject);
+        overlays.AddRange(new[] { match.startMatch, match.restartMatch, match.endWindow, match.tipWindow.gameObject });
         return match;
     }
 
@@ -254,6 +264,7 @@ public static partial class GameScene
         select.RescueButton = Go(levels, "RescueButton", false);
         RescuePongoWindow rescue = Widget<RescuePongoWindow>(levels, "RescuePongoWindow", false);
         overlays.Add(rescue.gameObject);
+        Button(select.RescueButton, rescue, "Show");
         // Each rescue button's sprite sits on its own button object, which UpdateRescue toggles.
         rescue.rescueButton1 = Add<UISprite>(Go(rescue.transform, "rescue1").transform, "rescueButton1");
         rescue.rescueButton2 = Add<UISprite>(Go(rescue.transform, "rescue2").transform, "rescueButton2");
@@ -515,6 +526,13 @@ public static partial class GameScene
         T c = Widget<T>(parent, name, false);
         overlays.Add(c.gameObject);
         return c;
+    }
+
+    // A button on go whose click calls method on target.
+    static void Button(GameObject go, MonoBehaviour target, string method)
+    {
+        go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+        wired.Add(new KeyValuePair<GameObject, Component>(go, target));
     }
 
     // A dark full-screen sprite that fades: the tween and the sprite it fades on one object.

@@ -172,11 +172,14 @@ public class Player
         return null;
     }
 
-    // A component of that type on an active object (a player presses only what shows); @N picks
-    // the N-th, @name the one on that object.
+    // A component of that type on an active object, or one a showing button is wired to (a player
+    // presses only what shows); @N picks the N-th, @name the one on that object.
     static Component Pick(Type type, string pick)
     {
         List<Component> pool = Components(type).Where(c => c.gameObject.activeInHierarchy).ToList();
+        foreach (KeyValuePair<GameObject, Component> button in GameScene.wired)
+            if (button.Key.activeInHierarchy && type.IsInstanceOfType(button.Value) && !pool.Contains(button.Value))
+                pool.Add(button.Value);
         if (pick == null)
             return pool.FirstOrDefault();
         int n;

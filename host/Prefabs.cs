@@ -9,8 +9,101 @@ public static partial class GameScene
     static void BuildBoardPrefabs(BoardManager board, EffectManager effects, InputManager input)
     {
         BuildEffects(effects);
+        // Indexed by TerrainBlock.terrainType, as the levels' board cells hold it.
+        board.boardPrefabs = new GameObject[9];
+        for (int i = 0; i < 9; i++)
+            board.boardPrefabs[i] = BuildTerrain((TerrainBlock.terrainType)i);
         // Indexed by Unit.unitType, as the levels' unit cells hold it.
         board.unitPrefabs = new GameObject[] { BuildUnit(false), BuildUnit(true) };
+
+        Prop prop = Go(prefabs, "Prop").AddComponent<Prop>();
+        prop.sprites = new SpriteRenderer[] { SpriteChild(prop.transform, "bush0"), SpriteChild(prop.transform, "bush1") };
+        board.propPrefabs = new GameObject[] { prop.gameObject };
+        Thing coin = Go(prefabs, "Coin").AddComponent<Thing>();
+        coin.sprite = SpriteChild(coin.transform, "coin");
+        board.thingPrefabs = new GameObject[] { coin.gameObject };
+
+        Connector connector = Go(prefabs, "Connector").AddComponent<Connector>();
+        connector.type = TerrainBlock.terrainType.obstacle;
+        connector.tiles = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+            connector.tiles[i] = SpriteChild(connector.transform, "junction" + i).gameObject;
+        board.connectorPrefab = connector.gameObject;
+
+        // The ice block: the block and its puddle, popping in with a scale tween, melting in stages.
+        PlayerBlockAppearance ice = Go(prefabs, "IceBlock").AddComponent<PlayerBlockAppearance>();
+        ice.BlockAppearance = Go(ice.transform, "BlockAppearance").transform;
+        ice.tweenScale = ice.BlockAppearance.gameObject.AddComponent<TweenScale>();
+        ice.tweenScale.from = new Vector3(0.5f, 0.5f, 1f);
+        ice.tweenScale.to = Vector3.one;
+        ice.tweenScale.duration = 0.2f;
+        ice.playerBlock = SpriteChild(ice.BlockAppearance, "ice");
+        ice.puddle = SpriteChild(ice.transform, "puddle");
+        ice.meltingAnimator = Animated(ice.gameObject);
+        ice.spritesAppearance = new Sprite[] { new Sprite("ice0"), new Sprite("ice1") };
+        board.playerBlockPrefab = ice.gameObject;
+    }
+
+    // A terrain block: tiled quadrants for the floor and obstacles, else sprite layers whose sprite
+    // is picked by state and variation (a switch's group).
+    static GameObject BuildTerrain(TerrainBlock.terrainType type)
+    {
+        GameObject go = Go(prefabs, type.ToString());
+        bool switchable = type >= TerrainBlock.terrainType.button;
+        TerrainBlock block = switchable ? go.AddComponent<SwitchableTerrainBlock>() : go.AddComponent<TerrainBlock>();
+        block.type = type;
+        block.obstacle = type == TerrainBlock.terrainType.obstacle;
+        block.causeOfDeath = type == TerrainBlock.terrainType.squareHole || type == TerrainBlock.terrainType.shatter
+            ? Util.CauseOfDeath.falling : Util.CauseOfDeath.damage;
+        int states = type == TerrainBlock.terrainType.shatter ? 4 : switchable ? 2 : 1;
+        if (switchable)
+        {
+            SwitchableTerrainBlock s = (SwitchableTerrainBlock)block;
+            s.numberOfStates = states;
+            s.loopable = type != TerrainBlock.terrainType.shatter;
+            s.switchIndex = type == TerrainBlock.terrainType.tempBlock ? 1 : 0;
+        }
+        if (type <= TerrainBlock.terrainType.obstacle)
+        {
+            TerrainBlockAppearanceTiled tiled = go.AddComponent<TerrainBlockAppearanceTiled>();
+            tiled.middleTiles1 = Quadrants(go.transform, "middle1_");
+            tiled.middleTiles2 = Quadrants(go.transform, "middle2_");
+            tiled.edges1 = Quadrants(go.transform, "edge1_");
+            tiled.edges2 = Quadrants(go.transform, "edge2_");
+            return go;
+        }
+        TerrainBlockAppearance appearance = go.AddComponent<TerrainBlockAppearance>();
+        appearance.spriteRenderer = SpriteChild(go.transform, "ground");
+        bool twoLayers = type == TerrainBlock.terrainType.spike || type == TerrainBlock.terrainType.shatter;
+        appearance.spriteLayers = twoLayers
+            ? new SpriteRenderer[] { appearance.spriteRenderer, SpriteChild(go.transform, "top") }
+            : new SpriteRenderer[] { appearance.spriteRenderer };
+        // rows[variation].row[state]; a button has a row per switch group.
+        int variations = type == TerrainBlock.terrainType.button ? 2 : 1;
+        appearance.appearanceSprites = new ArrayLayout { rows = new ArrayLayout.rowData[variations] };
+        for (int v = 0; v < variations; v++)
+        {
+            appearance.appearanceSprites.rows[v].row = new Sprite[states];
+            for (int st = 0; st < states; st++)
+                appearance.appearanceSprites.rows[v].row[st] = new Sprite(type + "_" + v + "_" + st);
+        }
+        return go;
+    }
+
+    static GameObject[] Quadrants(Transform parent, string name)
+    {
+        GameObject[] tiles = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+            tiles[i] = SpriteChild(parent, name + i).gameObject;
+        return tiles;
+    }
+
+    // A child with a SpriteRenderer showing a blank sprite of that name.
+    static SpriteRenderer SpriteChild(Transform parent, string name)
+    {
+        SpriteRenderer renderer = Add<SpriteRenderer>(parent, name);
+        renderer.sprite = new Sprite(name);
+        return renderer;
     }
 
     // A Pongo, or the craw: Unit, its AI, movement and appearance on the root; the AI's decision
