@@ -32,6 +32,18 @@ public class Player
         string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#"))
             return "";
+        try
+        {
+            return Run(words);
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            return "bad action: " + line + "\n";
+        }
+    }
+
+    string Run(string[] words)
+    {
         switch (words[0])
         {
             case "tap":
@@ -51,7 +63,7 @@ public class Player
             case "show":
                 return Show();
             default:
-                return "unknown action: " + line + "\n";
+                return "unknown action: " + words[0] + "\n";
         }
         EngineLoop.Run(Settle);
         return "";
