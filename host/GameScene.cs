@@ -184,6 +184,9 @@ public static partial class GameScene
         match.restartMatch = Go(t, "restartMatch", false);
         match.restartMatchButton = Go(match.restartMatch.transform, "restartMatchButton");
         match.darknessRestart = Darkness(match.restartMatch.transform, "darknessRestart");
+        // The restart overlay darkens the lost board (GameStart fades the start darkness only after it).
+        match.darknessRestart.from = 0f;
+        match.darknessRestart.to = 0.6f;
         match.powerOffer = Widget<PowerOffer>(match.restartMatch.transform, "PowerOffer", false);
         overlays.Add(match.powerOffer.gameObject);
 
@@ -311,11 +314,15 @@ public static partial class GameScene
         main.settingsWindow = Go(t, "settingsWindow", false);
         main.musicVolumeBar = Add<UISlider>(main.settingsWindow.transform, "musicVolumeBar");
         main.soundFXVolumeBar = Add<UISlider>(main.settingsWindow.transform, "soundFXVolumeBar");
+        main.musicVolumeBar.onChange.Add(new EventDelegate(main, "UpdateVolume"));
+        main.soundFXVolumeBar.onChange.Add(new EventDelegate(main, "UpdateVolume"));
         main.pongoPetWindow = Go(t, "pongoPetWindow", false);
         main.pongoPetSprite = Add<UI2DSprite>(main.pongoPetWindow.transform, "pongoPetSprite");
         main.pongoPetIcon = new UI2DSprite[] { Add<UI2DSprite>(t, "pongoPetIcon") };
         // In PongoPet.emotionalState order: neutral, sad, happy.
         main.pongoPetSprites = new Sprite[] { Blank("pet_neutral"), Blank("pet_sad"), Blank("pet_happy") };
+        // The pet's starting mood, sad (PongoPet.Initialize), drawn in the window and the icon.
+        main.pongoPetSprite.sprite2D = main.pongoPetIcon[0].sprite2D = main.pongoPetSprites[1];
         overlays.AddRange(new[] { main.creditsWindow, main.settingsWindow, main.pongoPetWindow });
 
         main.pongoAnimators = new AnimateSpriteRenderer[3];

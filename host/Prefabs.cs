@@ -118,7 +118,8 @@ public static partial class GameScene
         unit.turnOrientation = 1;
         UnitAI ai = craw ? root.AddComponent<AICraw>() : root.AddComponent<UnitAI>();
         UnitMovementController movement = craw ? root.AddComponent<CrawMovementController>() : root.AddComponent<UnitMovementController>();
-        movement.walkingSpeed = craw ? 0.04f : 0.05f;
+        // Per step of the fixed loop (50 a second), where the unit animators are stepped (AnimatePhysics).
+        movement.walkingSpeed = craw ? 0.024f : 0.03f;
         movement.jumpCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
         movement.jumpSpeedCurve = new AnimationCurve(new Keyframe(0f, 0.5f), new Keyframe(1f, 0.5f));
         UnitAppearance appearance = root.AddComponent<UnitAppearance>();
@@ -134,6 +135,7 @@ public static partial class GameScene
         appearance.spriteLayers = new SpriteRenderer[] { shadow, appearance.spriteRenderer };
         appearance.animator = appearance.spriteRenderer.gameObject.AddComponent<Animator>();
         appearance.animator.runtimeAnimatorController = AppearanceClips(craw);
+        ai.decisionTree.updateMode = ai.actionTree.updateMode = appearance.animator.updateMode = AnimatorUpdateMode.AnimatePhysics;
         appearance.spriteRenderer.gameObject.AddComponent<AnimationEvents>().unit = unit;
         string name = craw ? "craw" : "pongo";
         appearance.standingSprites = Directional(name + "_stand", craw);
@@ -145,7 +147,7 @@ public static partial class GameScene
         if (craw)
         {
             AICraw crawAI = (AICraw)ai;
-            ((CrawMovementController)movement).runningSpeed = 0.1f;
+            ((CrawMovementController)movement).runningSpeed = 0.06f;
             crawAI.sightDistance = 4;
             crawAI.diet = new List<Unit.unitType> { Unit.unitType.pongo };
             crawAI.targetPositionGraphics = Add<SpriteRenderer>(root.transform, "Target", false).gameObject;

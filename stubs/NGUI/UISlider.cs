@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIProgressBar and UISlider: a value between 0 and 1 whose changes run onChange.
+// Stand-in for NGUI's UIProgressBar and UISlider: a value between 0 and 1 whose changes run onChange
+// while the slider shows.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,7 +17,9 @@ public class UIProgressBar : MonoBehaviour
             float clamped = Mathf.Clamp(value, 0f, 1f);
             if (clamped == mValue) return;
             mValue = clamped;
-            EventDelegate.Execute(onChange);
+            // As NGUI: a slider that is not showing takes the value without notifying.
+            if (isActiveAndEnabled)
+                EventDelegate.Execute(onChange);
         }
     }
 }

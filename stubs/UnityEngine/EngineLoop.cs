@@ -335,10 +335,12 @@ namespace UnityEngine
 
         static object DefaultOf(Type t) => t.IsValueType ? Activator.CreateInstance(t) : null;
 
+        // As Unity: a behaviour enabled during the pass gets the message from the next frame on.
         static void Pass(Component[] all, string message)
         {
-            foreach (Component c in all)
-                if (c is MonoBehaviour mb && mb.started && mb.enabledState && !mb.destroyed && FindMethod(mb.GetType(), message, 0) != null)
+            Component[] ready = Array.FindAll(all, c => c is MonoBehaviour mb && mb.started && mb.enabledState && !mb.destroyed);
+            foreach (Component c in ready)
+                if (c is MonoBehaviour mb && mb.enabledState && !mb.destroyed && FindMethod(mb.GetType(), message, 0) != null)
                     Send(mb, message);
         }
 

@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Firebase.Analytics;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class ComponentTests
+{
+    static string Logged(Player player, params string[] lines)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { player.Do(lines); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    static int Count(string text, string part)
+    {
+        return text.Split(part).Length - 1;
+    }
+
+    static T Place<T>(string name) where T : Component
+    {
+        return new GameObject(name).AddComponent<T>();
+    }
+
+    static void Near(Vector3 expected, Vector3 actual, float within = 0.1f)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < within, expected + " expected, was " + actual);
+    }
+
+    [Fact]
+    public void PurchaserAsksTheStoreWhichAnswersUnpaidUnlessATestPays()
+    {
+        Player player = Play.Start();
+        player.Do("press MainScreen.Play", "press PlayerData.NoEnergy");
+        string log = Logged(player, "press Purchaser.BuyEnergyRefill", "press Purchaser.BuyConsumable",
+            "press Purchaser.BuyNonConsumable", "press Purchaser.BuySubscription", "press Purchaser.RestorePurchases");
+        Assert.Equal(4, Count(log, "OnPurchaseFailed"));
+        Assert.Contains("RestorePurchases FAIL. Not supported on this platform", log);
+        Assert.Equal(0, PlayerData.Instance.currentEnergy);
+        StandInStore.payForTests = true;
+        try { player.Do("press Purchaser.BuyEnergyRefill"); }
+        finally { StandInStore.payForTests = false; }
+        Assert.Equal(PlayerData.Instance.maxEnergy, PlayerData.Instance.currentEnergy);
+    }
+
+    [Fact]
+    public void DeleteDataMakesTheNextStartAFirstRun()
+    {
+        string save = Play.NewSave();
+        Play.Start(save).Do("press PlayerData.AllMoney");
+        Player player = Play.Start(save);
+        Assert.Contains("playerMoneyLabel: 99999", player.Do("press MainScreen.Play", "show"));
+        player.Do("press SaveManager.DeleteData");
+        Assert.Contains("playerMoneyLabel: 0\n", Play.Start(save).Do("press MainScreen.Play", "show"));
+    }
+
+    [Fact]
+    public void TheCheatsChangeMoneyEnergyAndUnlocksAsTheHeaderAndLevelSelectShow()
+    {
+        Player player = Play.Start();
+        string[] reenter = { "press LevelSelectScreen.BackToMainMenu", "press MainScreen.Play", "show" };
+        player.Do("press MainScreen.Play", "press PlayerData.AllMoney", "press PlayerData.NoEnergy");
+        string shown = player.Do(reenter);
+        Assert.Contains("playerMoneyLabel: 99999", shown);
+        Assert.Contains("energyLabel: 00/20", shown);
+        Assert.Contains("chapterName: ????", shown);
+        player.Do("press PlayerData.NoMoney", "press PlayerData.AllEnergy");
+        shown = player.Do(reenter);
+        Assert.Contains("playerMoneyLabel: 0\n", shown);
+        Assert.Contains("energyLabel: 20/20", shown);
+
+        string levels = "LevelButton(Clone)/levelLabel";
+        Assert.Equal(1, Count(player.Do("press LevelSelectScreen.ShowLevels 1", "show"), levels));
+        Assert.Equal(9, Count(player.Do("press SaveManager.PrepareDataToUnlockChapter", "press LevelSelectScreen.ShowLevels 1", "show"), levels));
+        Assert.Equal(10, Count(player.Do("press PlayerData.UnlockAlmostAllLevelsFromFirstChapter", "press LevelSelectScreen.ShowLevels 1", "show"), levels));
+        Assert.Equal(new[] { 3, 3, 3, 3, 3, 3, 3, 3, 3, 0 }, PlayerData.Instance.levelScores[0]);
+        shown = player.Do("press SaveManager.UnlockAll", "press LevelSelectScreen.ShowChapters", "show");
+        Assert.DoesNotContain("????", shown);
+        Assert.Contains("chapterName: Upside Down", shown);
+    }
+
+    [Fact]
+    public void LevelStartsWinsLossesAndPurchasesReachBothAnalytics()
+    {
+        Analytics.sentEvents.Clear();
+        FirebaseAnalytics.loggedEvents.Clear();
+        Player player = Play.Start();
+        player.Do("press MainScreen.Play", "press LevelSelectScreen.ShowLevels 1", "press LevelButton.Click @1",
+            "press MatchScreen.Click", "wait 20", "press PlayerData.UnlockAllChapters", "press MatchScreen.Back",
+            "press LevelButton.Click @3", "press MatchScreen.Click", "wait 15", "press Header.OpenGoldShop", "press GoldShopScreen.Buy");
+        Assert.Equal(new[] { "start level chapter=1 level=1", "win level chapter=1 level=1 score=3", "start level chapter=1 level=3",
+            "lose level chapter=1 level=3", "Buy gold gold amount=smallCoins" }, Analytics.sentEvents);
+        Assert.Equal(new[] { "start level chapter_level=1_1", "win level chapter_level=1_1", "start level chapter_level=1_3",
+            "lose level chapter_level=1_3", "Buy gold gold amount=smallCoins" }, FirebaseAnalytics.loggedEvents.Skip(1));
+    }
+
+    [Fact]
+    public void TheDOTweenSamplesMoveTurnAndScaleTheirTargets()
+    {
+        Player player = Play.Start();
+        Basics basics = Place<Basics>("Basics");
+        basics.cubeA = new GameObject("cubeA").transform;
+        basics.cubeB = new GameObject("cubeB").transform;
+        Sequences sequences = Place<Sequences>("Sequences");
+        Transform target = sequences.target = new GameObject("target").transform;
+        player.Do("wait 1");
+        Near(new Vector3(-2f, 2f, 0f), basics.cubeA.position);
+        Near(new Vector3(-2f, 2f, 0f), basics.cubeB.position);
+        player.Do("wait 1");
+        Near(Vector3.zero, basics.cubeA.position, 0.5f);
+        Near(new Vector3(4f, 2f, 0f), target.position);
+        Assert.InRange(target.localScale.y, 0.1f, 0.3f);
+        Assert.InRange(target.eulerAngles.y, 130f, 140f);
+        player.Do("wait 2");
+        Near(Vector3.zero, target.position, 0.5f);
+        Assert.InRange(target.localScale.y, 0.9f, 1f);
+    }
+
+    [Fact]
+    public void HUDFPSShowsTheFrameRateColouredBySpeed()
+    {
+        Player player = Play.Start();
+        HUDFPS hud = Place<HUDFPS>("HUDFPS");
+        hud.textFps = hud.gameObject.AddComponent<UILabel>();
+        float frameTime = EngineLoop.frameTime;
+        try
+        {
+            EngineLoop.frameTime = 1f / 60f;
+            player.Do("wait 1");
+            Assert.Equal("60.00", hud.textFps.text);
+            Assert.Equal(Color.green, hud.textFps.color);
+            EngineLoop.frameTime = 0.2f;
+            player.Do("wait 2");
+            Assert.Equal("5.00", hud.textFps.text);
+            Assert.Equal(Color.red, hud.textFps.color);
+        }
+        finally { EngineLoop.frameTime = frameTime; }
+    }
+
+    [Fact]
+    public void DebugManagerPrintsAddsAndClearsItsLabel()
+    {
+        Player player = Play.Start();
+        Assert.Contains("debugLabel: hello", player.Do("press DebugManager.print hello", "show"));
+        Assert.Contains("debugLabel: hello | world", player.Do("press DebugManager.Add world", "show"));
+        Assert.DoesNotContain("debugLabel", player.Do("press DebugManager.Clear", "show"));
+    }
+
+    [Fact]
+    public void AnimateParallaxMovesAndTurnsItsObjectEachFrame()
+    {
+        Play.Start();
+        AnimateParallax parallax = Place<AnimateParallax>("parallax");
+        parallax.speed = 0.1f;
+        parallax.rotationSpeed = 3f;
+        for (int i = 0; i < 10; i++)
+            EngineLoop.Frame();
+        Assert.InRange(parallax.transform.eulerAngles.z, 29.9f, 30.1f);
+        Assert.InRange(parallax.transform.position.x, 0.9f, 1f);
+        Assert.True(parallax.transform.position.y > 0.1f);
+    }
+
+    [Fact]
+    public void AnimateNGUISpriteStepsThroughItsFramesThenHides()
+    {
+        Player player = Play.Start();
+        AnimateNGUISprite shine = Place<AnimateNGUISprite>("shine");
+        shine.sprite = shine.gameObject.AddComponent<UISprite>();
+        shine.spriteName = "shine_";
+        shine.frameStart = 1;
+        shine.frameEnding = 4;
+        shine.timePerFrame = 0.25f;
+        shine.gameObject.SetActive(false);
+        shine.Animate();
+        Assert.Equal("shine_1", shine.sprite.spriteName);
+        player.Do("wait 0.4");
+        Assert.Equal("shine_2", shine.sprite.spriteName);
+        Assert.True(shine.gameObject.activeSelf);
+        player.Do("wait 0.5");
+        Assert.Equal("shine_3", shine.sprite.spriteName);
+        Assert.False(shine.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ResetTweensReplaysItsObjectsTweensWhenEnabled()
+    {
+        Player player = Play.Start();
+        GameObject go = new GameObject("popup");
+        TweenScale scale = go.AddComponent<TweenScale>();
+        scale.from = Vector3.zero;
+        ResetTweens reset = go.AddComponent<ResetTweens>();
+        reset.tweenAlphas = new List<TweenAlpha>();
+        reset.tweenScales = new List<TweenScale>();
+        reset.tweenPositions = new List<TweenPosition>();
+        player.Do("wait 1.5");
+        Near(Vector3.one, go.transform.localScale);
+        Assert.False(scale.enabled);
+        go.SetActive(false);
+        go.SetActive(true);
+        Near(Vector3.zero, go.transform.localScale);
+        player.Do("wait 0.5");
+        Near(new Vector3(0.5f, 0.5f, 0.5f), go.transform.localScale);
+    }
+
+    [Fact]
+    public void PongoWorldIsHiddenButOpensAndGoesBackToLevelSelect()
+    {
+        Player player = Play.Start();
+        player.Do("press MainScreen.Play");
+        Assert.False(LevelSelectScreen.Instance.PongoWorldButton.activeSelf);
+        Assert.Contains("screen: pongoWorld", player.Do("press LevelSelectScreen.OpenPongoWorld", "show"));
+        Assert.Contains("screen: levelSelect", player.Do("key Escape", "show"));
+    }
+
+    [Fact]
+    public void TheTransitionScreenMovesOnToTheNextLevelAndChapter()
+    {
+        Player player = Play.Start();
+        player.Do("press MainScreen.Play", "press PlayerData.UnlockAllChapters", "press LevelSelectScreen.ShowLevels 1",
+            "press LevelButton.Click @1", "press ScreenManager.Show transition");
+        string shown = player.Do("press TransitionScreen.NextLevel", "show");
+        Assert.Contains("screen: match", shown);
+        Assert.Contains("levelNumber: Level 2", shown);
+        player.Do("press ScreenManager.Show transition", "press TransitionScreen.NextChapter");
+        Assert.Equal(ScreenManager.ScreenIndex.match, ScreenManager.Instance.currentScreen);
+        Assert.Equal(2, MatchManager.Instance.currentChapter);
+        Assert.Equal(1, MatchManager.Instance.currentLevel.id);
+        // After the chapter's last level, level select.
+        player.Do("press MatchScreen.Back", "press LevelButton.Click @10", "press ScreenManager.Show transition");
+        Assert.Contains("screen: levelSelect", player.Do("press TransitionScreen.NextLevel", "show"));
+    }
+}
