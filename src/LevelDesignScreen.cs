@@ -551,6 +551,7 @@ public class LevelDesignScreen : MonoBehaviour, IScreen
                         {
                             boardPieces[x, y].GetComponent<SwitchableTerrainBlock>().SetVariation(level.boardMap[x, y].variation);
                         }
+                        currentLevel.boardMap[x, y].UpdateAttributes();
                     }
                 }
                 if (level.unitMap[x, y].type >= 0)
@@ -558,6 +559,8 @@ public class LevelDesignScreen : MonoBehaviour, IScreen
                     mode = modes.unitMode;
                     selection = level.unitMap[x, y].type;
                     SetPosition(x, y, selection);
+                    units[x, y].GetComponent<Unit>().ChangeDirection(level.unitMap[x, y].direction);
+                    currentLevel.unitMap[x, y].UpdateDirection();
                 }
                 else
                 {

@@ -238,6 +238,7 @@ public class SkinShopScreen : MonoBehaviour, IScreen
 		  skinItens[currentSkinIndex].Select();
 
 		  PlayerData.Instance.pongoCurrentSkin = currentSkinIndex;
+		  PlayerData.Instance.Save();
 			PongoSelect.position = skinItens[currentSkinIndex].transform.position;
 
 			PongoSelect.parent = skinItens[currentSkinIndex].transform;
