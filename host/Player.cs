@@ -307,7 +307,7 @@ public class Player
                 text.Append(' ').Append(TerrainChar((int)t.type))
                     .Append(switchable ? (char)('0' + t.state) : ' ')
                     .Append(t.frozen ? '*' : ' ')
-                    .Append(t.thing != null && t.thing.gameObject.activeSelf ? '$' : ' ')
+                    .Append(t.thing != null && t.thing.gameObject.activeSelf && t.thing.sprite.enabled ? '$' : ' ')
                     .Append(units[x, y] == '\0' ? ' ' : units[x, y])
                     .Append(directions[x, y] == '\0' ? ' ' : directions[x, y]);
             }
