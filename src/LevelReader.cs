@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -79,7 +80,7 @@ public class LevelReader : MonoBehaviour
                     Unit unit = Place(boardManager.unitPools[level.unitMap[x, y].type], x, y).GetComponent<Unit>();
                     if (unit.type == Unit.unitType.pongo)
                     {
-                        PongoSkinsSprites.Instance.SetSkin(unit.unitAppearance, PlayerData.Instance.pongoCurrentSkin);
+                        PongoSkinsSprites.Instance.SetSkin(unit.unitAppearance, PongoSkin());
                     }
                     unit.ChangeDirection(level.unitMap[x, y].direction);
                     CustomDefineTurnOrientation.Instance.DefineTurnOrientation(unit);
@@ -116,5 +117,19 @@ public class LevelReader : MonoBehaviour
         go.transform.position = new Vector3(x + 0.5f, y + 0.5f, 0);
         go.transform.parent = MatchManager.Instance.matchScreen.transform;
         return go;
+    }
+
+    /// <summary>
+    /// The chosen skin, or with "random" on, one of the bought skins drawn for each Pongo.
+    /// </summary>
+    int PongoSkin()
+    {
+        if (!PlayerData.Instance.randomPongo)
+            return PlayerData.Instance.pongoCurrentSkin;
+        List<int> bought = new List<int>();
+        for (int i = 0; i < PlayerData.Instance.boughtSkins.Length; i++)
+            if (PlayerData.Instance.boughtSkins[i])
+                bought.Add(i);
+        return bought[Random.Range(0, bought.Count)];
     }
 }
