@@ -130,11 +130,9 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    /// <summary>What an interstitial and a rewarded video share: loaded on the next frame, shown once.</summary>
+    public abstract class FullScreenAd
     {
-        /// <summary>Interstitials shown since the process started.</summary>
-        public static int timesShown;
-
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
@@ -143,11 +141,7 @@ namespace GoogleMobileAds.Api
 
         bool loaded;
 
-        public InterstitialAd(string adUnitId)
-        {
-        }
-
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             AdCallbackRunner.NextFrame(() =>
             {
@@ -162,38 +156,54 @@ namespace GoogleMobileAds.Api
             return loaded;
         }
 
-        /// <summary>An interstitial is shown once; another needs another LoadAd.</summary>
+        /// <summary>The ad plays to the end (Watched raises what happens in between); another needs another LoadAd.</summary>
         public void Show()
         {
             if (!loaded)
                 return;
             loaded = false;
-            timesShown++;
-            Debug.Log("Ads: interstitial shown");
+            Debug.Log("Ads: " + GetType().Name + " shown");
             if (OnAdOpening != null)
                 OnAdOpening(this, EventArgs.Empty);
+            Watched();
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
         }
+
+        protected abstract void Watched();
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : FullScreenAd
+    {
+        /// <summary>Interstitials shown since the process started.</summary>
+        public static int timesShown;
+
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            Load();
+        }
+
+        protected override void Watched()
+        {
+            timesShown++;
+        }
+    }
+
+    public class RewardBasedVideoAd : FullScreenAd
     {
         /// <summary>Rewarded videos watched to the end since the process started.</summary>
         public static int timesShown;
 
         static RewardBasedVideoAd instance;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
 
         AdCallbackRunner runner;
-        bool loaded;
 
         /// <summary>The singleton of this engine world: after EngineLoop.Reset a new one, free of the old scene's handlers.</summary>
         public static RewardBasedVideoAd Instance
@@ -208,35 +218,16 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            AdCallbackRunner.NextFrame(() =>
-            {
-                loaded = true;
-                if (OnAdLoaded != null)
-                    OnAdLoaded(this, EventArgs.Empty);
-            });
+            Load();
         }
 
-        public bool IsLoaded()
+        protected override void Watched()
         {
-            return loaded;
-        }
-
-        /// <summary>The video plays to the end and rewards the player; another needs another LoadAd.</summary>
-        public void Show()
-        {
-            if (!loaded)
-                return;
-            loaded = false;
             timesShown++;
-            Debug.Log("Ads: rewarded video shown");
-            if (OnAdOpening != null)
-                OnAdOpening(this, EventArgs.Empty);
             if (OnAdStarted != null)
                 OnAdStarted(this, EventArgs.Empty);
             if (OnAdRewarded != null)
                 OnAdRewarded(this, new Reward { Type = "energy", Amount = 1 });
-            if (OnAdClosed != null)
-                OnAdClosed(this, EventArgs.Empty);
         }
     }
 }
