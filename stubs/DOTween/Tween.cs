@@ -1,8 +1,8 @@
-// Stand-in for DOTween's tween types: Tween (time, loops), Tweener/TweenerCore (one value from its
-// start to an end, with DOTween's default OutQuad ease) and Sequence (tweens placed on a timeline).
+// Stand-in for DOTween's tween types: Tween (time, loops), Tweener (one Vector3 from its start to
+// an end, with DOTween's default OutQuad ease) and Sequence (tweens placed on a timeline).
 using System;
 using System.Collections.Generic;
-using DG.Tweening.Core;
+using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -27,8 +27,7 @@ namespace DG.Tweening
         // Shows the tween at `time` seconds into one loop.
         internal abstract void Apply(float time);
 
-        // Shows the tween at `time` seconds into its whole play, loops included
-        // (Incremental loops play as Restart here).
+        // Shows the tween at `time` seconds into its whole play, loops included.
         internal void Goto(float time)
         {
             if (!started)
@@ -42,7 +41,7 @@ namespace DG.Tweening
             float local = duration;
             if (time >= full)
             {
-                loop = Math.Max(loops, 1) - 1;
+                loop = loops - 1;
             }
             else if (duration > 0f)
             {
@@ -62,18 +61,42 @@ namespace DG.Tweening
         }
     }
 
-    public abstract class Tweener : Tween
+    public sealed class Tweener : Tween
     {
+        readonly Func<Vector3> getter;
+        readonly Action<Vector3> setter;
+        readonly Func<Vector3, Vector3, float, Vector3> lerp;
+        Vector3 startValue;
+        Vector3 endValue;
+
+        // lerp: how the value goes from start to end; null for a straight line.
+        internal Tweener(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration, Func<Vector3, Vector3, float, Vector3> lerp)
+        {
+            this.getter = getter;
+            this.setter = setter;
+            this.endValue = endValue;
+            this.duration = duration;
+            this.lerp = lerp ?? ((a, b, t) => a + (b - a) * t);
+        }
+
+        internal override void Startup()
+        {
+            startValue = getter();
+            if (isRelative) endValue = startValue + endValue;
+        }
+
+        internal override void Apply(float time)
+        {
+            float t = duration > 0f ? time / duration : 1f;
+            t = 1f - (1f - t) * (1f - t);
+            setter(lerp(startValue, endValue, t));
+        }
     }
 
     public sealed class Sequence : Tween
     {
         readonly List<Tween> tweens = new List<Tween>();
-        float lastStart;
-
-        internal Sequence()
-        {
-        }
+        internal float lastStart;
 
         internal void Place(float at, Tween tween)
         {
@@ -82,11 +105,6 @@ namespace DG.Tweening
             tweens.Add(tween);
             lastStart = at;
             duration = Math.Max(duration, at + tween.FullDuration);
-        }
-
-        internal float LastStart
-        {
-            get { return lastStart; }
         }
 
         internal override void Startup()
@@ -103,56 +121,5 @@ namespace DG.Tweening
                 tween.Goto(local);
             }
         }
-    }
-}
-
-namespace DG.Tweening.Core
-{
-    public delegate T DOGetter<out T>();
-
-    public delegate void DOSetter<in T>(T pNewValue);
-
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
-    {
-        readonly Func<T2> getter;
-        readonly Action<T2> setter;
-        readonly Func<T2, T2, T2> add;
-        readonly Func<T2, T2, float, T2> lerp;
-        T2 startValue;
-        T2 endValue;
-
-        internal TweenerCore(Func<T2> getter, Action<T2> setter, T2 endValue, float duration, Func<T2, T2, T2> add, Func<T2, T2, float, T2> lerp)
-        {
-            this.getter = getter;
-            this.setter = setter;
-            this.endValue = endValue;
-            this.duration = duration;
-            this.add = add;
-            this.lerp = lerp;
-        }
-
-        internal override void Startup()
-        {
-            startValue = getter();
-            if (isRelative) endValue = add(startValue, endValue);
-        }
-
-        internal override void Apply(float time)
-        {
-            float t = duration > 0f ? time / duration : 1f;
-            t = 1f - (1f - t) * (1f - t);
-            setter(lerp(startValue, endValue, t));
-        }
-    }
-}
-
-namespace DG.Tweening.Plugins.Options
-{
-    public struct VectorOptions
-    {
-    }
-
-    public struct QuaternionOptions
-    {
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's EventDelegate: a callback (a delegate, or a method named on a component)
-// kept in the lists of buttons, sliders and tweens, and run by Execute.
+// kept in the lists of buttons and sliders, and run by Execute.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -23,42 +23,30 @@ public class EventDelegate
         mMethodName = methodName;
     }
 
-    public bool Execute()
+    void Execute()
     {
         if (mCallback != null)
         {
             mCallback();
-            return true;
+            return;
         }
-        if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        if (mTarget == null) return;
         MethodInfo method = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-        if (method == null) return false;
-        method.Invoke(mTarget, null);
-        return true;
+        if (method != null) method.Invoke(mTarget, null);
     }
 
     public static void Execute(List<EventDelegate> list)
     {
-        if (list == null) return;
         // A callback may change the list; run the ones it held when called.
         foreach (EventDelegate del in list.ToArray())
         {
-            if (del != null) del.Execute();
+            del.Execute();
         }
     }
 
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
         list.Clear();
-        return Add(list, callback);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        foreach (EventDelegate del in list)
-        {
-            if (del.mCallback == callback) return del;
-        }
         EventDelegate added = new EventDelegate(callback);
         list.Add(added);
         return added;

@@ -1,16 +1,12 @@
 // Stand-in for NGUI's Localization: the texts of Resources/Localization.csv (a KEY column, then one
 // column per language, quoted as in RFC 4180). Get answers in the current language, and a key the
-// file lacks comes back as the key; setting language picks another column and calls onLocalize.
+// file lacks comes back as the key; setting language picks another column.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
 public static class Localization
 {
-    public delegate void OnLocalizeNotification();
-
-    public static OnLocalizeNotification onLocalize;
-
     static Dictionary<string, string[]> mDictionary;
     static string[] mLanguages = new string[0];
     static int mLanguageIndex;
@@ -26,9 +22,7 @@ public static class Localization
         {
             Load();
             int index = System.Array.IndexOf(mLanguages, value);
-            if (index < 0) return;
-            mLanguageIndex = index;
-            if (onLocalize != null) onLocalize();
+            if (index >= 0) mLanguageIndex = index;
         }
     }
 

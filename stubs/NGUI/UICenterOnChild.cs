@@ -1,15 +1,11 @@
 // Stand-in for NGUI's UICenterOnChild: CenterOn moves the scroll view (this object's parent) at
-// once so the target stands at the view's centre, sets centeredObject and calls onCenter; on enable
-// it centres on the nearest child. The centre is where the scroll view stood when first centred.
+// once so the target stands at the view's centre and sets centeredObject; on enable it centres on
+// the nearest child. The centre is where the scroll view stood when first centred.
 // Also NGUI's UIScrollView, which src only names as a field type: an empty component.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
-    public delegate void OnCenterCallback(GameObject centeredObject);
-
-    public OnCenterCallback onCenter;
-
     GameObject mCenteredObject;
     bool mHasCentre;
     Vector3 mCentre;
@@ -34,13 +30,8 @@ public class UICenterOnChild : MonoBehaviour
         return mCentre;
     }
 
-    protected void OnEnable()
-    {
-        Recenter();
-    }
-
     // Centres on the active child nearest the view's centre.
-    public void Recenter()
+    protected void OnEnable()
     {
         Vector3 centre = Centre();
         Transform nearest = null;
@@ -67,7 +58,6 @@ public class UICenterOnChild : MonoBehaviour
         Transform view = View;
         view.position = view.position + new Vector3(offset.x, offset.y, 0f);
         mCenteredObject = target.gameObject;
-        if (onCenter != null) onCenter(mCenteredObject);
     }
 }
 

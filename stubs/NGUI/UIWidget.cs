@@ -1,18 +1,11 @@
 // Stand-in for NGUI's widgets (UIWidget, UILabel, UISprite, UI2DSprite): the values the game sets
-// (text, sprite names, colour, size) are kept on the component; nothing is drawn.
+// (text, sprite names, colour, height) are kept on the component; nothing is drawn.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int width = 100;
     public int height = 100;
-
-    public float alpha
-    {
-        get { return color.a; }
-        set { color = new Color(color.r, color.g, color.b, value); }
-    }
 }
 
 public class UILabel : UIWidget

@@ -115,10 +115,7 @@ public static class ES2
         }
         writer.Flush();
         Directory.CreateDirectory(saveFolder);
-        // Written whole, then moved over the old file, so another process never reads half a file.
-        string temp = FilePath + "." + Environment.ProcessId + ".tmp";
-        File.WriteAllBytes(temp, stream.ToArray());
-        File.Move(temp, FilePath, true);
+        File.WriteAllBytes(FilePath, stream.ToArray());
     }
 }
 

@@ -18,9 +18,9 @@ namespace GoogleMobileAds
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
-    public enum Gender { Unknown, Male, Female }
+    public enum Gender { Unknown }
 
     public class AdSize
     {
@@ -43,7 +43,7 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
+        public string Message { get; }
     }
 
     public class Reward : EventArgs
@@ -195,9 +195,6 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd : FullScreenAd
     {
-        /// <summary>Rewarded videos watched to the end since the process started.</summary>
-        public static int timesShown;
-
         static RewardBasedVideoAd instance;
 
         public event EventHandler<EventArgs> OnAdStarted;
@@ -223,7 +220,6 @@ namespace GoogleMobileAds.Api
 
         protected override void Watched()
         {
-            timesShown++;
             if (OnAdStarted != null)
                 OnAdStarted(this, EventArgs.Empty);
             if (OnAdRewarded != null)

@@ -11,8 +11,7 @@ namespace UnityEngine.Analytics
         public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             string line = customEventName;
-            if (eventData != null)
-                foreach (KeyValuePair<string, object> pair in eventData)
+            foreach (KeyValuePair<string, object> pair in eventData)
                     line += " " + pair.Key + "=" + pair.Value;
             sentEvents.Add(line);
             Debug.Log("Unity Analytics: " + line);

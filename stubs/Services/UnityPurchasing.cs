@@ -1,12 +1,10 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing, UnityEngine.Purchasing.Extension): a plain billing
 // stand-in, no store. Initialize answers at once with the products the builder asked for; those in
-// catalog.txt (beside the program: id|title|price string|price decimal|currency) can be bought, with
-// that metadata. Every purchase answers unpaid (OnPurchaseFailed, PaymentDeclined) unless a test's own
+// catalog.txt (beside the program: id|title|price string) can be bought, with that metadata. Every purchase answers unpaid (OnPurchaseFailed, PaymentDeclined) unless a test's own
 // code has set StandInStore.payForTests; then ProcessPurchase is called.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using UnityEngine.Purchasing.Extension;
 
@@ -38,9 +36,9 @@ namespace UnityEngine.Purchasing
             foreach (string line in File.ReadAllLines(path))
             {
                 string[] f = line.Split('|');
-                if (f.Length < 5)
+                if (f.Length < 3)
                     continue;
-                catalog[f[0].Trim()] = new ProductMetadata(f[1], f[2], decimal.Parse(f[3], CultureInfo.InvariantCulture), f[4].Trim());
+                catalog[f[0].Trim()] = new ProductMetadata(f[1], f[2]);
             }
             return catalog;
         }
@@ -58,7 +56,7 @@ namespace UnityEngine.Purchasing
 
     public enum ProductType { Consumable, NonConsumable, Subscription }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
@@ -73,9 +71,9 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>Store-specific ids of a product: id per store name.</summary>
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    public class IDs : IEnumerable
     {
-        readonly Dictionary<string, string> byStore = new Dictionary<string, string>();
+        internal readonly Dictionary<string, string> byStore = new Dictionary<string, string>();
 
         public void Add(string id, params string[] stores)
         {
@@ -83,7 +81,6 @@ namespace UnityEngine.Purchasing
                 byStore[store] = id;
         }
 
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return byStore.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return byStore.GetEnumerator(); }
     }
 
@@ -106,11 +103,9 @@ namespace UnityEngine.Purchasing
             // The stand-in store answers as Apple's on Apple platforms, else as Google Play.
             string store = Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer
                 ? AppleAppStore.Name : GooglePlay.Name;
-            string storeSpecificId = id;
-            if (storeIDs != null)
-                foreach (KeyValuePair<string, string> pair in storeIDs)
-                    if (pair.Key == store)
-                        storeSpecificId = pair.Value;
+            string storeSpecificId;
+            if (storeIDs == null || !storeIDs.byStore.TryGetValue(store, out storeSpecificId))
+                storeSpecificId = id;
             products.Add(new ProductDefinition(id, storeSpecificId, type));
             return this;
         }
@@ -134,16 +129,12 @@ namespace UnityEngine.Purchasing
     {
         public string localizedTitle { get; private set; }
         public string localizedPriceString { get; private set; }
-        public decimal localizedPrice { get; private set; }
-        public string isoCurrencyCode { get; private set; }
         public string localizedDescription { get; private set; }
 
-        public ProductMetadata(string title, string priceString, decimal price, string currency)
+        public ProductMetadata(string title, string priceString)
         {
             localizedTitle = title;
             localizedPriceString = priceString;
-            localizedPrice = price;
-            isoCurrencyCode = currency;
             localizedDescription = string.Empty;
         }
     }
@@ -157,14 +148,14 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
             this.definition = definition;
-            this.metadata = metadata ?? new ProductMetadata(string.Empty, string.Empty, 0m, string.Empty);
+            this.metadata = metadata ?? new ProductMetadata(string.Empty, string.Empty);
             availableToPurchase = metadata != null;
         }
     }
 
     public class ProductCollection
     {
-        public Product[] all { get; private set; }
+        readonly Product[] all;
 
         internal ProductCollection(Product[] all)
         {

@@ -8,19 +8,10 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum AnimatorConditionMode { If = 1, IfNot = 2, Greater = 3, Less = 4, Equals = 6, NotEqual = 7 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorConditionMode { If = 1, IfNot = 2, Equals = 6 }
+    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1 }
 
     public class RuntimeAnimatorController : Object { }
-
-    public class AnimatorControllerParameter
-    {
-        public string name;
-        public AnimatorControllerParameterType type;
-        public float defaultFloat;
-        public int defaultInt;
-        public bool defaultBool;
-    }
 
     public class AnimatorCondition
     {
@@ -32,8 +23,6 @@ namespace UnityEngine
     public class AnimatorStateTransition
     {
         public AnimatorState destinationState;
-        public bool hasExitTime;
-        public float exitTime = 1f;
         public readonly List<AnimatorCondition> conditions = new List<AnimatorCondition>();
 
         public void AddCondition(AnimatorConditionMode mode, float threshold, string parameter) =>
@@ -49,11 +38,9 @@ namespace UnityEngine
         public readonly List<(float time, string methodName)> events = new List<(float, string)>();
         public readonly List<AnimatorStateTransition> transitions = new List<AnimatorStateTransition>();
 
-        public int nameHash => Animator.StringToHash(name);
-
         public T AddBehaviour<T>() where T : StateMachineBehaviour
         {
-            T b = ScriptableObject.CreateInstance<T>();
+            T b = (T)Activator.CreateInstance(typeof(T), true);
             behaviours.Add(b);
             return b;
         }
@@ -64,7 +51,7 @@ namespace UnityEngine
     public class AnimatorController : RuntimeAnimatorController
     {
         public readonly List<AnimatorState> states = new List<AnimatorState>();
-        public readonly List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();
+        public readonly Dictionary<string, AnimatorControllerParameterType> parameters = new Dictionary<string, AnimatorControllerParameterType>();
         public readonly List<AnimatorStateTransition> anyStateTransitions = new List<AnimatorStateTransition>();
 
         // The first state added is the default state.
@@ -75,13 +62,12 @@ namespace UnityEngine
             return s;
         }
 
-        public void AddParameter(string name, AnimatorControllerParameterType type) =>
-            parameters.Add(new AnimatorControllerParameter { name = name, type = type });
+        public void AddParameter(string name, AnimatorControllerParameterType type) => parameters[name] = type;
 
         // from == null: a transition from any state.
-        public AnimatorStateTransition AddTransition(AnimatorState from, AnimatorState to, bool hasExitTime = false)
+        public AnimatorStateTransition AddTransition(AnimatorState from, AnimatorState to)
         {
-            var t = new AnimatorStateTransition { destinationState = to, hasExitTime = hasExitTime };
+            var t = new AnimatorStateTransition { destinationState = to };
             (from == null ? anyStateTransitions : from.transitions).Add(t);
             return t;
         }
@@ -92,15 +78,9 @@ namespace UnityEngine
         internal AnimatorState state;
         internal float elapsed;
 
-        public bool IsName(string name) => state != null && (state.name == name || "Base Layer." + state.name == name);
-        public float length => state == null ? 0f : state.length;
-        public bool loop => state != null && state.loop;
+        public bool IsName(string name) => state != null && state.name == name;
         public float normalizedTime => state == null ? 0f : state.length > 0f ? elapsed / state.length : elapsed > 0f ? 1f : 0f;
         public int shortNameHash => state == null ? 0 : Animator.StringToHash(state.name);
-        public int nameHash => shortNameHash;
-        public int fullPathHash => state == null ? 0 : Animator.StringToHash("Base Layer." + state.name);
-        public float speed => 1f;
-        public bool IsTag(string tag) => false;
     }
 
     public class Animator : Behaviour
@@ -108,9 +88,7 @@ namespace UnityEngine
         class Param { public AnimatorControllerParameterType type; public float f; public int i; public bool b; }
 
         RuntimeAnimatorController controller;
-        public float speed = 1f;
         public AnimatorUpdateMode updateMode;
-        public bool applyRootMotion;
 
         [NonSerialized] AnimatorController ctrl;
         [NonSerialized] Dictionary<string, Param> parameters;
@@ -135,9 +113,6 @@ namespace UnityEngine
             set { controller = value; ctrl = null; parameters = null; }
         }
 
-        public bool isInitialized => Init();
-        public bool hasBoundPlayables => Init();
-
         bool Init()
         {
             if (parameters != null) return ctrl != null;
@@ -145,8 +120,8 @@ namespace UnityEngine
             parameters = new Dictionary<string, Param>();
             behaviours = new Dictionary<AnimatorState, StateMachineBehaviour[]>();
             if (ctrl == null) return false;
-            foreach (AnimatorControllerParameter p in ctrl.parameters)
-                parameters[p.name] = new Param { type = p.type, f = p.defaultFloat, i = p.defaultInt, b = p.defaultBool };
+            foreach (var p in ctrl.parameters)
+                parameters[p.Key] = new Param { type = p.Value };
             foreach (AnimatorState s in ctrl.states)
             {
                 var list = new StateMachineBehaviour[s.behaviours.Count];
@@ -169,37 +144,26 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { Param p = Get(name); if (p != null) p.b = value; }
         public bool GetBool(string name) => Get(name)?.b ?? false;
         public void SetInteger(string name, int value) { Param p = Get(name); if (p != null) p.i = value; }
-        public int GetInteger(string name) => Get(name)?.i ?? 0;
         public void SetFloat(string name, float value) { Param p = Get(name); if (p != null) p.f = value; }
         public float GetFloat(string name) => Get(name)?.f ?? 0f;
         public void SetTrigger(string name) { Param p = Get(name); if (p != null) p.b = true; }
-        public void ResetTrigger(string name) { Param p = Get(name); if (p != null) p.b = false; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             Init();
-            return new AnimatorStateInfo { state = current, elapsed = elapsed };
+            return Info;
         }
 
-        public bool IsInTransition(int layerIndex) => false;
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
-            Play(StringToHash(stateName), layer, normalizedTime);
-
         // Takes effect at the animator's next update, as in Unity.
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        public void Play(int stateNameHash, int layer, float normalizedTime)
         {
             if (!Init()) return;
-            AnimatorState s = ctrl.states.Find(x => StringToHash(x.name) == stateNameHash || StringToHash("Base Layer." + x.name) == stateNameHash);
-            if (s == null) { Debug.LogWarning("Animator.Play: state not found"); return; }
-            pendingPlay = s;
-            pendingTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+            pendingPlay = ctrl.states.Find(x => StringToHash(x.name) == stateNameHash);
+            pendingTime = normalizedTime;
         }
 
         // Back to the default state with the default parameters.
         public void Rebind() { parameters = null; Init(); }
-
-        public void Update(float deltaTime) => Step(deltaTime);
 
         internal override void EngineEnabledChanged(bool enabledNow)
         {
@@ -228,7 +192,6 @@ namespace UnityEngine
                     else b.OnStateExit(this, info, 0);
                 }
                 catch (Exception e) { Debug.LogException(e); }
-                if (destroyed) return;
             }
         }
 
@@ -252,13 +215,13 @@ namespace UnityEngine
                 Switch(to, pendingTime * to.length);
             }
             else if (!entered) Switch(current, 0f);
-            if (destroyed || !enabledState) return;
+            if (!enabledState) return;
 
             float before = eventsFromEntry ? elapsed - 1e-6f : elapsed;
             eventsFromEntry = false;
-            elapsed += deltaTime * speed;
+            elapsed += deltaTime;
             FireEvents(before, elapsed);
-            if (destroyed || !enabledState) return;
+            if (!enabledState) return;
 
             AnimatorStateTransition taken = null;
             foreach (AnimatorStateTransition t in ctrl.anyStateTransitions)
@@ -271,7 +234,7 @@ namespace UnityEngine
                 foreach (AnimatorCondition c in taken.conditions)
                     if (parameters.TryGetValue(c.parameter, out Param p) && p.type == AnimatorControllerParameterType.Trigger) p.b = false;
                 Switch(taken.destinationState, 0f);
-                if (destroyed || !enabledState) return;
+                if (!enabledState) return;
             }
             Call(1);
         }
@@ -291,14 +254,14 @@ namespace UnityEngine
                         if (time + k * len > from) crossings++;
                 }
                 else if (time > from && time <= to) crossings = 1;
-                for (int n = 0; n < crossings && current == state && !destroyed; n++) gameObject.SendMessage(method);
+                for (int n = 0; n < crossings && current == state; n++) gameObject.SendMessage(method);
             }
         }
 
+        // A transition needs conditions, and takes them all.
         bool Ready(AnimatorStateTransition t)
         {
-            if (t.conditions.Count == 0 && !t.hasExitTime) return false;
-            if (t.hasExitTime && Info.normalizedTime < t.exitTime) return false;
+            if (t.conditions.Count == 0) return false;
             foreach (AnimatorCondition c in t.conditions)
             {
                 if (!parameters.TryGetValue(c.parameter, out Param p)) return false;
@@ -307,10 +270,7 @@ namespace UnityEngine
                 {
                     AnimatorConditionMode.If => p.b,
                     AnimatorConditionMode.IfNot => !p.b,
-                    AnimatorConditionMode.Greater => v > c.threshold,
-                    AnimatorConditionMode.Less => v < c.threshold,
-                    AnimatorConditionMode.Equals => v == c.threshold,
-                    _ => v != c.threshold,
+                    _ => v == c.threshold,
                 };
                 if (!ok) return false;
             }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: the simulated frame loop (EngineLoop, the start and tests drive it),
 // Time, the lifecycle messages found by reflection (Awake, OnEnable, Start, FixedUpdate, Update,
-// LateUpdate, OnDisable, OnDestroy), coroutines and their yield instructions.
+// LateUpdate, OnDisable), coroutines and their yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,64 +15,27 @@ namespace UnityEngine
         static float scale = 1f;
 
         public static float time => (float)(inFixed ? fixedD : timeD);
-        public static float timeSinceLevelLoad => time;
-        public static float fixedTime => (float)fixedD;
         public static float deltaTime { get; internal set; }
         public static float unscaledTime => (float)unscaledD;
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup => (float)unscaledD;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until - 1e-5f;
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal enum Wait { Frame, Seconds, EndOfFrame, Other }
         internal IEnumerator routine;
         internal MonoBehaviour owner;
-        internal string methodName;
         internal bool done;
         internal Wait wait;
         internal double resumeAt;
@@ -88,11 +51,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static int loading;
-        static bool inFrame;
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<Object> pendingDestroy = new List<Object>();
-        static readonly List<(double at, Action action, object owner, string key)> scheduled = new List<(double, Action, object, string)>();
-        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         // Runs build(); Awake/OnEnable wait until it ends, then run for each active component in creation order.
         public static void LoadScene(Action build)
@@ -105,7 +65,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            inFrame = true;
             Input.BeginFrame();
             Time.frameCount++;
             Time.unscaledDeltaTime = frameTime;
@@ -115,7 +74,7 @@ namespace UnityEngine
 
             Component[] all = components.ToArray();
             foreach (Component c in all)
-                if (c is MonoBehaviour mb && !mb.started && mb.enabledState && !mb.destroyed && mb.createdFrame < Time.frameCount)
+                if (c is MonoBehaviour mb && !mb.started && mb.enabledState && mb.createdFrame < Time.frameCount)
                 {
                     mb.started = true;
                     Send(mb, "Start");
@@ -129,7 +88,7 @@ namespace UnityEngine
                 Time.fixedD += Time.fixedDeltaTime;
                 Pass(all, "FixedUpdate");
                 foreach (Component c in all)
-                    if (c is Animator a && !a.destroyed && a.enabledState && a.updateMode == AnimatorUpdateMode.AnimatePhysics)
+                    if (c is Animator a && a.enabledState && a.updateMode == AnimatorUpdateMode.AnimatePhysics)
                         a.Step(Time.fixedDeltaTime);
             }
             Time.inFixed = false;
@@ -137,18 +96,12 @@ namespace UnityEngine
 
             Pass(all, "Update");
             RunCoroutines(false);
-            RunScheduled();
             foreach (Component c in all)
-                if (c is Animator a && !a.destroyed && a.enabledState && a.updateMode != AnimatorUpdateMode.AnimatePhysics)
-                    a.Step(a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+                if (c is Animator a && a.enabledState && a.updateMode == AnimatorUpdateMode.Normal)
+                    a.Step(Time.deltaTime);
             Pass(all, "LateUpdate");
             RunCoroutines(true);
             Input.EndFrame();
-            inFrame = false;
-            foreach (Object o in pendingDestroy.ToArray()) DestroyNow(o);
-            pendingDestroy.Clear();
-            components.RemoveAll(c => c.destroyed);
-            gameObjects.RemoveAll(g => g.destroyed);
         }
 
         public static void Run(float seconds)
@@ -164,10 +117,7 @@ namespace UnityEngine
             gameObjects.Clear();
             components.Clear();
             coroutines.Clear();
-            pendingDestroy.Clear();
-            scheduled.Clear();
             loading = 0;
-            inFrame = false;
             Time.timeD = Time.unscaledD = Time.fixedD = 0;
             Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;
@@ -179,27 +129,6 @@ namespace UnityEngine
             GUIUtility.systemCopyBuffer = "";
             Screen.width = 1280;
             Screen.height = 720;
-        }
-
-        // Runs action after `delay` seconds of scaled time, at the coroutine point of a frame.
-        public static void Schedule(float delay, Action action) => Schedule(delay, action, null, null);
-
-        internal static void Schedule(float delay, Action action, object owner, string key) =>
-            scheduled.Add((Time.timeD + delay, action, owner, key));
-
-        internal static void CancelScheduled(object owner, string key) =>
-            scheduled.RemoveAll(s => s.owner == owner && (key == null || s.key == key));
-
-        internal static bool IsScheduled(object owner, string key) => scheduled.Exists(s => s.owner == owner && s.key == key);
-
-        static void RunScheduled()
-        {
-            foreach (var s in scheduled.ToArray())
-            {
-                if (s.at > Time.timeD + 1e-5 || !scheduled.Remove(s)) continue;
-                try { s.action(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
         }
 
         // ---- lifecycle ----
@@ -221,13 +150,13 @@ namespace UnityEngine
             if (loading > 0) return;
             foreach (Component c in list)
             {
-                if (c.destroyed || !c.go.activeInHierarchy) continue;
+                if (!c.go.activeInHierarchy) continue;
                 if (!c.awoken)
                 {
                     c.awoken = true;
                     if (c is MonoBehaviour mb) Send(mb, "Awake");
                 }
-                if (!c.destroyed && c.go.activeInHierarchy && !c.enabledState && c is Behaviour b && b.enabled)
+                if (c.go.activeInHierarchy && !c.enabledState && c is Behaviour b && b.enabled)
                     SetEnabledState(c, true);
             }
         }
@@ -249,99 +178,46 @@ namespace UnityEngine
         internal static void ActiveChanged(GameObject g, bool nowActive)
         {
             var list = new List<Component>();
-            Collect(g, list, true, false);
+            Collect(g, list, true);
             if (nowActive) { ActivatePass(list); return; }
             foreach (Component c in list)
             {
                 if (c.enabledState) SetEnabledState(c, false);
-                if (c is MonoBehaviour mb) StopCoroutines(mb, co => true);
+                if (c is MonoBehaviour mb) StopCoroutines(mb);
             }
         }
 
-        // The components of g and of its children; with all == false, not under inactive children.
-        static void Collect(GameObject g, List<Component> list, bool root, bool all)
+        // The components of g and of its children, not under inactive children.
+        static void Collect(GameObject g, List<Component> list, bool root)
         {
-            if (!root && !all && !g.active) return;
+            if (!root && !g.active) return;
             list.AddRange(g.components);
-            foreach (Transform t in g.transform.children.ToArray()) Collect(t.go, list, false, all);
-        }
-
-        internal static void Destroy(Object o, bool now)
-        {
-            if (ReferenceEquals(o, null) || o.destroyed) return;
-            if (inFrame && !now) { if (!pendingDestroy.Contains(o)) pendingDestroy.Add(o); }
-            else DestroyNow(o);
-        }
-
-        static void DestroyNow(Object o)
-        {
-            if (o.destroyed) return;
-            if (o is Transform tr) { Debug.LogError("Can't destroy Transform component of '" + tr.name + "'."); return; }
-            var list = new List<Component>();
-            if (o is GameObject g) Collect(g, list, true, true);
-            else if (o is Component c) list.Add(c);
-            foreach (Component c in list)
-            {
-                if (c.enabledState) SetEnabledState(c, false);
-                if (c is MonoBehaviour mb)
-                {
-                    StopCoroutines(mb, co => true);
-                    if (c.awoken) Send(mb, "OnDestroy");
-                }
-                c.destroyed = true;
-                c.go.components.Remove(c);
-            }
-            if (o is GameObject root)
-            {
-                root.transform.parentT?.children.Remove(root.transform);
-                root.transform.parentT = null;
-                MarkDestroyed(root);
-            }
-            o.destroyed = true;
-        }
-
-        static void MarkDestroyed(GameObject g)
-        {
-            g.destroyed = true;
-            foreach (Transform t in g.transform.children) MarkDestroyed(t.go);
+            foreach (Transform t in g.transform.children.ToArray()) Collect(t.go, list, false);
         }
 
         // ---- messages ----
 
-        // The most derived instance method of that name (public or not) taking at most maxParams arguments.
-        internal static MethodInfo FindMethod(Type type, string name, int maxParams)
+        // Calls the most derived parameterless instance method of that name (public or not), if any.
+        internal static void Send(MonoBehaviour mb, string message)
         {
-            if (methods.TryGetValue((type, name, maxParams), out MethodInfo mi)) return mi;
-            for (Type t = type; mi == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && m.GetParameters().Length <= maxParams && !m.IsGenericMethodDefinition) { mi = m; break; }
-            methods[(type, name, maxParams)] = mi;
-            return mi;
-        }
-
-        static void Send(MonoBehaviour mb, string message) => SendTo(mb, message, null, 0);
-
-        internal static void SendTo(MonoBehaviour mb, string message, object value, int maxParams = 1)
-        {
-            MethodInfo mi = FindMethod(mb.GetType(), message, maxParams);
-            if (mi == null) return;
-            try
+            Type type = mb.GetType();
+            if (!methods.TryGetValue((type, message), out MethodInfo mi))
             {
-                object[] args = mi.GetParameters().Length == 1 ? new[] { value ?? DefaultOf(mi.GetParameters()[0].ParameterType) } : null;
-                if (mi.Invoke(mb, args) is IEnumerator routine && mb.go.activeInHierarchy) StartCoroutine(mb, routine);
+                for (Type t = type; mi == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    mi = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                methods[(type, message)] = mi;
             }
+            if (mi == null) return;
+            try { mi.Invoke(mb, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
         }
-
-        static object DefaultOf(Type t) => t.IsValueType ? Activator.CreateInstance(t) : null;
 
         // As Unity: a behaviour enabled during the pass gets the message from the next frame on.
         static void Pass(Component[] all, string message)
         {
-            Component[] ready = Array.FindAll(all, c => c is MonoBehaviour mb && mb.started && mb.enabledState && !mb.destroyed);
+            Component[] ready = Array.FindAll(all, c => c is MonoBehaviour mb && mb.started && mb.enabledState);
             foreach (Component c in ready)
-                if (c is MonoBehaviour mb && mb.enabledState && !mb.destroyed && FindMethod(mb.GetType(), message, 0) != null)
-                    Send(mb, message);
+                if (c.enabledState) Send((MonoBehaviour)c, message);
         }
 
         // ---- coroutines ----
@@ -354,18 +230,16 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { routine = routine, owner = owner, methodName = routine.GetType().Name };
-            int lt = co.methodName.IndexOf('<'), gt = co.methodName.IndexOf('>');
-            if (lt >= 0 && gt > lt) co.methodName = co.methodName.Substring(lt + 1, gt - lt - 1);
+            var co = new Coroutine { routine = routine, owner = owner };
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
-                if (co.owner == owner && match(co)) { co.done = true; coroutines.Remove(co); }
+                if (co.owner == owner) { co.done = true; coroutines.Remove(co); }
         }
 
         static void Step(Coroutine co)
@@ -382,7 +256,7 @@ namespace UnityEngine
                 co.wait = Coroutine.Wait.Frame;
                 if (y is WaitForSeconds w) { co.wait = Coroutine.Wait.Seconds; co.resumeAt = Time.timeD + w.seconds; }
                 else if (y is WaitForEndOfFrame) co.wait = Coroutine.Wait.EndOfFrame;
-                else if (y is Coroutine other || (y is IEnumerator nested && (other = StartCoroutine(co.owner, nested)) != null))
+                else if (y is Coroutine other)
                 {
                     if (other.done) continue;
                     co.wait = Coroutine.Wait.Other;

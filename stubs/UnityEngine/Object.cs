@@ -1,6 +1,6 @@
 // Stand-in for Unity's object model: Object (with Unity's "destroyed equals null"), GameObject,
-// Component, Behaviour, MonoBehaviour, ScriptableObject, StateMachineBehaviour, and the deep copy
-// behind Object.Instantiate. The lifecycle messages are sent by EngineLoop (EngineLoop.cs).
+// Component, Behaviour, MonoBehaviour, StateMachineBehaviour, and the deep copy behind
+// Object.Instantiate. The lifecycle messages are sent by EngineLoop (EngineLoop.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,8 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public class Object
     {
         static int nextId;
@@ -23,8 +21,6 @@ namespace UnityEngine
             set { if (this is Component c && c.go != null) c.go.name = value; else objName = value ?? ""; }
         }
 
-        public int GetInstanceID() => instanceId;
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         public static bool operator ==(Object x, Object y)
@@ -35,43 +31,21 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && destroyed);
         public override int GetHashCode() => instanceId;
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().Name + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Cloner.Clone(original, parent, true, false, default, default, instantiateInWorldSpace ? 2 : 0);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Cloner.Clone(original, null, false, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Clone(original, parent, true, true, position, rotation);
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, false, default, default);
-
-        public static void Destroy(Object obj) => EngineLoop.Destroy(obj, false);
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0f) EngineLoop.Destroy(obj, false);
-            else EngineLoop.Schedule(t, () => EngineLoop.Destroy(obj, true));
-        }
-        public static void DestroyImmediate(Object obj) => EngineLoop.Destroy(obj, true);
-        public static void DontDestroyOnLoad(Object target) { }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Component c in EngineLoop.components)
-                if (c is T t && !c.destroyed && c.go.activeInHierarchy) return t;
-            return null;
-        }
+        // The game instantiates only GameObjects.
+        public static Object Instantiate(Object original) => Cloner.Clone((GameObject)original, false, default, default);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
+            Cloner.Clone((GameObject)original, true, position, rotation);
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
             foreach (Component c in EngineLoop.components)
-                if (c is T t && !c.destroyed && c.go.activeInHierarchy) list.Add(t);
+                if (c is T t && c.go.activeInHierarchy) list.Add(t);
             return list.ToArray();
         }
     }
@@ -82,16 +56,12 @@ namespace UnityEngine
         [NonSerialized] internal bool active = true;
         [NonSerialized] Transform trans;
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             EngineLoop.gameObjects.Add(this);
             trans = (Transform)EngineLoop.CreateComponent(this, typeof(Transform), false);
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform => trans;
@@ -107,15 +77,12 @@ namespace UnityEngine
             if (was != activeInHierarchy) EngineLoop.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             return EngineLoop.CreateComponent(this, type, true);
         }
 
@@ -147,73 +114,12 @@ namespace UnityEngine
                 if (!c.destroyed && c is T t) results.Add(t);
         }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            if (includeInactive || activeInHierarchy)
-            {
-                T t = GetComponent<T>();
-                if (t != null) return t;
-            }
-            foreach (Transform child in trans.children)
-            {
-                T t = child.go.GetComponentInChildren<T>(includeInactive);
-                if (t != null) return t;
-            }
-            return default;
-        }
-
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            CollectInChildren(list, includeInactive);
-            return list.ToArray();
-        }
-
-        void CollectInChildren<T>(List<T> list, bool includeInactive)
-        {
-            if (includeInactive || activeInHierarchy)
-                foreach (Component c in components)
-                    if (!c.destroyed && c is T t) list.Add(t);
-            foreach (Transform child in trans.children) child.go.CollectInChildren(list, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = trans; t != null; t = t.parentT)
-            {
-                T c = t.go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
-        // Calls the named method on every MonoBehaviour of this object; no receiver is not an error here.
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        // Calls the named method (no arguments) on every MonoBehaviour of this object; no receiver is not an error here.
+        public void SendMessage(string methodName)
         {
             if (!activeInHierarchy) return;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) EngineLoop.SendTo(mb, methodName, value);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
-        {
-            SendMessage(methodName, value, options);
-            foreach (Transform child in trans.children.ToArray()) child.go.BroadcastMessage(methodName, value, options);
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject g in EngineLoop.gameObjects)
-                if (!g.destroyed && g.name == name && g.activeInHierarchy) return g;
-            return null;
+                if (c is MonoBehaviour mb) EngineLoop.Send(mb, methodName);
         }
     }
 
@@ -226,22 +132,9 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public void GetComponents<T>(List<T> results) => go.GetComponents(results);
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null) => go.BroadcastMessage(methodName, value);
 
         // Called by the engine when the component starts or stops being enabled on an active object.
         internal virtual void EngineEnabledChanged(bool enabledNow) { }
@@ -268,34 +161,13 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo mi = EngineLoop.FindMethod(GetType(), methodName, 1);
-            if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            object[] args = mi.GetParameters().Length == 1 ? new[] { value } : null;
-            return StartCoroutine((IEnumerator)mi.Invoke(this, args));
-        }
-
-        public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.routine == routine);
-        public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
-
-        public void Invoke(string methodName, float time) =>
-            EngineLoop.Schedule(time, () => { if (!destroyed) EngineLoop.SendTo(this, methodName, null); }, this, methodName);
-        public void CancelInvoke() => EngineLoop.CancelScheduled(this, null);
-        public void CancelInvoke(string methodName) => EngineLoop.CancelScheduled(this, methodName);
-        public bool IsInvoking(string methodName) => EngineLoop.IsScheduled(this, methodName);
+        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
 
         public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -312,19 +184,10 @@ namespace UnityEngine
         static readonly object Skip = new object();
         static readonly Assembly StandIn = typeof(Object).Assembly;
 
-        // parentMode: 0 = keep local values under the parent, 2 = keep world values.
-        internal static Object Clone(Object original, Transform parent, bool hasParent, bool placed, Vector3 pos, Quaternion rot, int parentMode = 0)
+        internal static GameObject Clone(GameObject src, bool placed, Vector3 pos, Quaternion rot)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.go;
+            if (src == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            if (src == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, map, 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             var pairs = new List<(Component, Component)>();
             EngineLoop.loading++;
             GameObject root;
@@ -333,29 +196,17 @@ namespace UnityEngine
                 root = CopyObject(src, null, map, pairs);
                 root.name = src.name + "(Clone)";
                 foreach (var (a, b) in pairs) CopyFields(a, b, map, 0);
-                Transform t = root.transform;
-                if (!hasParent)
-                {
-                    t.localPosition = placed ? pos : src.transform.position;
-                    t.localRotation = placed ? rot : src.transform.rotation;
-                }
-                else
-                {
-                    t.SetParent(parent, false);
-                    if (placed) { t.position = pos; t.rotation = rot; }
-                    else if (parentMode == 2) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
-                }
+                root.transform.localPosition = placed ? pos : src.transform.position;
+                root.transform.localRotation = placed ? rot : src.transform.rotation;
             }
             finally { EngineLoop.loading--; }
-            var created = new List<Component>();
-            foreach (var (a, b) in pairs) created.Add(b);
-            EngineLoop.ActivatePass(created);
-            return map[original];
+            EngineLoop.ActivatePass(pairs.ConvertAll(p => p.Item2));
+            return root;
         }
 
         static GameObject CopyObject(GameObject src, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
-            var g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            var g = new GameObject(src.name) { tag = src.tag };
             g.active = src.active;
             Transform s = src.transform, t = g.transform;
             t.localPosition = s.localPosition;
@@ -364,14 +215,14 @@ namespace UnityEngine
             if (parent != null) { t.parentT = parent; parent.children.Add(t); }
             map[src] = g;
             map[s] = t;
-            foreach (Component c in src.components.ToArray())
+            foreach (Component c in src.components)
             {
-                if (c is Transform || c.destroyed) continue;
+                if (c is Transform) continue;
                 Component copy = EngineLoop.CreateComponent(g, c.GetType(), false);
                 map[c] = copy;
                 pairs.Add((c, copy));
             }
-            foreach (Transform child in s.children.ToArray()) CopyObject(child.go, t, map, pairs);
+            foreach (Transform child in s.children) CopyObject(child.go, t, map, pairs);
             return g;
         }
 
@@ -384,7 +235,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsNotSerialized || !Serializable(f.FieldType)) continue;
-                    if (!standIn && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    if (!standIn && !f.IsPublic) continue;
                     object v = CopyValue(f.GetValue(src), map, depth);
                     if (v != Skip) f.SetValue(dst, v);
                 }
