@@ -63,13 +63,13 @@ public class PowerOffer : MonoBehaviour {
 			// Adds the item's numberBought uses to the owned count rather than replacing it.
 			PlayerData.Instance.ownedItems[itemIndex] += item.numberBought;
 			PlayerData.Instance.items[itemIndex] = true;
-			PlayerData.Instance.Save();
 
 			// The tutorial appears only on the first ever purchase of this item.
 			if(!PlayerData.Instance.everBoughtItems[itemIndex]) {
 				ScreenManager.Instance.slowFowardTuto.Show();
 				PlayerData.Instance.everBoughtItems[itemIndex] = true;
 			}
+			PlayerData.Instance.Save();
 
 			Header.Instance.UpdatePlayerMoneyLabel();
 

@@ -314,7 +314,11 @@ public class TerrainBlock : MonoBehaviour {
 
 		}
 		else{
-			if(TerrainBlockActions.TryToFreeze(unit,this) == false){
+			// The unit that stands in the way is the one frozen.
+			Unit inTheWay = unit;
+			if(Util.isValidUnit(unitEntering) && !unitEntering.movementController.Pushable(false)) inTheWay = unitEntering;
+			else if(Util.isValidUnit(unitLeaving) && !unitLeaving.movementController.Pushable(true)) inTheWay = unitLeaving;
+			if(TerrainBlockActions.TryToFreeze(inTheWay,this) == false){
 				// A failed freeze shows an explosion layered above this row's terrain and unit
 				// layers.
 				EffectManager.Instance.SetEffect(EffectManager.effectName.explosion,transform.localPosition,2 + 1 + (MatchManager.Instance.currentLevel.height - (int)position.y) * Util.LineLength() + UnitAppearance.numberOfLayers);

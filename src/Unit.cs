@@ -224,6 +224,9 @@ public class Unit : MonoBehaviour
         t.pressed = true;
         t.iceBlockID = MatchManager.Instance.AddPlayerBlock(t);
         unitAppearance.spriteRenderer.sprite = unitAppearance.standingSprites.frozenSprite;
+        // Each unit frozen spends one use of the power-up, as slow time does.
+        PlayerData.Instance.SpendItem(1);
+        MatchManager.Instance.matchScreen.UpdatePowerups();
         return true;
     }
 

@@ -116,6 +116,25 @@ public class MatchTests
     }
 
     [Fact]
+    public void TheFreezePongoPowerUpFreezesThePongoInTheWayAndSpendsAUseEachTime()
+    {
+        Player player = Open(1, 3);
+        PlayerData.Instance.items[1] = true;
+        PlayerData.Instance.ownedItems[1] = 3;
+        // Pushed on from the ice at (1,1), the Pongo entering (1,2) cannot go back: it is frozen there.
+        foreach (int left in new[] { 2, 1, 0 })
+        {
+            string shown = player.Do("press MatchScreen.Restart", "press MatchScreen.Click", "wait 0.6", "tap 1 1", "tap 1 2", "show");
+            Assert.True(Tile(1, 2).frozen);
+            Assert.Equal(left, PlayerData.Instance.ownedItems[1]);
+            Assert.Equal(left > 0, shown.Contains("itemCounter1/count: " + left));
+        }
+        Assert.False(PlayerData.Instance.items[1]);
+        player.Do("press MatchScreen.Restart", "press MatchScreen.Click", "wait 0.6", "tap 1 1", "tap 1 2");
+        Assert.False(Tile(1, 2).frozen);
+    }
+
+    [Fact]
     public void AButtonFlipsItsSwitchGroupAndWhatStandsThereDies()
     {
         // Level 1-4: freezing the button at (3,2) lowers the spikes at (2,4) and (3,4).

@@ -118,6 +118,7 @@ public class OutcomeTests
         Assert.Equal(3, PlayerData.Instance.ownedItems[0]);
         Assert.True(PlayerData.Instance.items[0]);
         Assert.Contains("SlowFowardTutorial", shown);
+        Assert.True(ES2.LoadArray<bool>("player0__everBought")[0]);
     }
 
     [Fact]
