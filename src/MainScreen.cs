@@ -140,6 +140,7 @@ public class MainScreen : MonoBehaviour, IScreen
 
     public void WatchVideo()
     {
+        MonetizationManager.Instance.ShowRewardBasedVideo(MonetizationManager.videoCaller.pongoPet);
     }
 
     public void RewardVideo()

@@ -6,7 +6,8 @@ using GoogleMobileAds.Api;
 public class MonetizationManager : MonoBehaviour {
     public enum videoCaller{
         energyShop,
-        energyPopup
+        energyPopup,
+        pongoPet
     }
     public static MonetizationManager Instance;
     private BannerView bannerView;
@@ -223,6 +224,9 @@ public class MonetizationManager : MonoBehaviour {
             break;
             case videoCaller.energyPopup:
             ScreenManager.Instance.energyPopupScreen.Reward();
+            break;
+            case videoCaller.pongoPet:
+            ScreenManager.Instance.mainScreen.RewardVideo();
             break;
         }
     }

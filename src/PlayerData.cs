@@ -117,6 +117,7 @@ public class PlayerData : MonoBehaviour
 			if( ES2.Exists( "lastEnergyUpdateTime" ) ){
 				lastEnergyUpdateTime = ES2.Load<DateTime>( "lastEnergyUpdateTime");
 				currentEnergy = ES2.Load<int>( "currentEnergy");
+				energyInitialized = true;
 				if( ES2.Exists( "maxEnergy" ) )
 					maxEnergy = ES2.Load<int>( "maxEnergy");
 				if( ES2.Exists( "maxEnergyTotalIncrement" ) )

@@ -271,7 +271,7 @@ public class SkinShopScreen : MonoBehaviour, IScreen
 		{
 			PlayerData.Instance.NotEnoughGold();
 		}
-		else
+		else if (PlayerData.Instance.AreThereSkinsLeftToBuy())
 		{
 			PlayerData.Instance.AlterMoney(-GetPrice());
 			Header.Instance.UpdatePlayerMoneyLabel();

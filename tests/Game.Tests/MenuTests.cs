@@ -105,13 +105,15 @@ public class MenuTests
     }
 
     [Fact]
-    public void ThePetWindowShowsTheMoodAndAsksForAVideo()
+    public void ThePetWindowShowsTheMoodAndItsVideoMakesThePetHappy()
     {
         Player player = Play.Start();
         Assert.False(RewardBasedVideoAd.Instance.IsLoaded());
         Assert.Contains("open: pongoPetWindow", player.Do("press MainScreen.ShowPongoPet", "show"));
         Assert.Equal(Main.pongoPetSprites[(int)PongoPet.emotionalState.sad], Main.pongoPetSprite.sprite2D);
         Assert.True(RewardBasedVideoAd.Instance.IsLoaded());
+        player.Do("press MainScreen.WatchVideo");
+        Assert.Equal(Main.pongoPetSprites[(int)PongoPet.emotionalState.happy], Main.pongoPetIcon[0].sprite2D);
         Assert.DoesNotContain("open:", player.Do("press MainScreen.HidePongoPet", "show"));
     }
 

@@ -76,6 +76,17 @@ public class ShopTests
     }
 
     [Fact]
+    public void EnergyComesBackAfterARestartAlsoWhenOnlyTheEnergyWasSaved()
+    {
+        string save = Play.NewSave();
+        Spend(InLevel1(save), 10);
+        Assert.False(ES2.Exists("save_name"));
+        Data.lastEnergyUpdateTime = DateTime.Now.AddSeconds(-600);
+        Data.SaveEnergy();
+        Assert.Contains("energyLabel: 15/20", Play.Start(save).Do("press MainScreen.Play", "show"));
+    }
+
+    [Fact]
     public void TheEnergyShopVideoAddsItsEnergyUntilFull()
     {
         Player p = InLevel1();
@@ -212,6 +223,10 @@ public class ShopTests
         Assert.Contains("skinNumber: #" + k, shown);
         Assert.Contains("skinName: " + Localization.Get("skin" + k + "_name"), shown);
         Assert.Contains("skinCompletionLabel: 1/8", shown);
+        // With every skin owned, the egg takes no gold.
+        Array.Fill(Data.boughtSkins, true);
+        Assert.Contains("screen: shop", p.Do("press ScreenManager.Return", "press SkinShopScreen.BuySkin", "show"));
+        Assert.Equal(99999 - 1000, Data.dinheiro);
     }
 
     [Fact]
