@@ -365,6 +365,9 @@ public class LevelDesignScreen : MonoBehaviour, IScreen
                         go.transform.position = new Vector3(x + 0.5f, y + 0.5f, 0);
                         go.transform.parent = transform;
                         go.GetComponent<TerrainBlock>().position = new Vector2(x, y);
+                        // A pooled block keeps the state and variation of its last use.
+                        go.GetComponent<TerrainBlock>().state = 0;
+                        go.GetComponent<TerrainBlock>().variation = 0;
                         boardPieces[x, y] = go;
                         // The map entry is replaced before Place runs, so the level passed to
                         // Place already holds this piece.
@@ -611,6 +614,9 @@ public class LevelDesignScreen : MonoBehaviour, IScreen
     {
         // The match gets a clone, so playing the test does not change the level being edited.
         MatchManager.Instance.currentLevel = currentLevel.Clone();
+        // The test counts as the chapter and level of the editor's fields (ChapterToOpen is 0-based).
+        MatchManager.Instance.currentLevel.id = LevelToOpen;
+        MatchManager.Instance.currentChapter = ChapterToOpen + 1;
         ScreenManager.Instance.Show(ScreenManager.ScreenIndex.match);
     }
 

@@ -103,6 +103,20 @@ public class EditorTests
     }
 
     [Fact]
+    public void ATileTakenAgainFromThePoolsStartsAtStateAndVariationZero()
+    {
+        OpenLevel("2", "4").Do("press LevelDesignScreen.CopyLevel");
+        string alone = GUIUtility.systemCopyBuffer;
+        // After chapter 3, level 3, whose buttons have variation 1; then a spike erased and painted again.
+        Player player = OpenLevel("2", "3");
+        player.Do("press UILabel.text 4 @levelLabel", "press LevelDesignScreen.OpenLevelButton", "press LevelDesignScreen.CopyLevel");
+        Assert.Equal(alone, GUIUtility.systemCopyBuffer);
+        player.Do("tap 4 6 right", "key wheelup", "key wheelup", "key wheelup", "key wheelup", "key wheelup", "tap 4 6",
+            "press LevelDesignScreen.CopyLevel");
+        Assert.Contains("1 3 0 0 5|state:0 1", GUIUtility.systemCopyBuffer);
+    }
+
+    [Fact]
     public void TestPlaysTheEditedLevelAndLeavesItAsItWas()
     {
         // Chapter 3, level 3: a cracked tile in state 2, a temp block in state 1.
@@ -114,6 +128,19 @@ public class EditorTests
         Assert.Contains("4  #      T1     .  $   .      .      #", match);
         Assert.NotEqual(match, player.Do("press MatchScreen.Click", "tap 2 3", "wait 20", "show"));
         Assert.Equal(before, player.Do("key Escape", "press ScreenManager.Alter", "show"));
+    }
+
+    [Fact]
+    public void WinningATestPlayedLevelShowsTheWinWindow()
+    {
+        // A new level (chapter 1, level 1 for the test): a corridor, a Pongo facing up to a goal.
+        Player player = Play.Start();
+        player.Do("press MainScreen.OpenLevelEditor", "tap 0 0", "tap 0 1", "key wheelup", "key wheelup", "key wheelup", "tap 0 2",
+            "tap 0 0 middle", "tap 0 0 middle", "tap 0 0");
+        Assert.Contains("open: endWindow", player.Do("press LevelDesignScreen.Test", "press MatchScreen.Click", "wait 10", "show"));
+        string shown = OpenLevel("0", "1").Do("press LevelDesignScreen.Test", "press MatchScreen.Click", "wait 10", "show");
+        Assert.Contains("open: endWindow", shown);
+        Assert.Contains("coins2/coinsLabel: +100", shown);
     }
 
     [Fact]
