@@ -135,6 +135,16 @@ public static partial class GameScene
         screenManager.newSkinScreen = newSkin;
         screenManager.shopsScreen = shops;
         BuildPopups(uiRoot, screenManager);
+        // The frame-rate counter, drawn over every screen.
+        UILabel fpsLabel = Add<UILabel>(uiRoot, "fpsLabel");
+        fpsLabel.gameObject.AddComponent<HUDFPS>().textFps = fpsLabel;
+
+        // The DOTween samples and the objects they tween.
+        Basics basics = Add<Basics>(null, "Basics");
+        basics.cubeA = Go(basics.transform, "cubeA").transform;
+        basics.cubeB = Go(basics.transform, "cubeB").transform;
+        Sequences sequences = Add<Sequences>(null, "Sequences");
+        sequences.target = Go(sequences.transform, "target").transform;
 
         SetValues(itemData, skinData, curves, audioManager);
         BuildBoardPrefabs(boardManager, effectManager, inputManager);
@@ -310,8 +320,19 @@ public static partial class GameScene
     {
         MainScreen main = Widget<MainScreen>(uiRoot, "MainScreen", false);
         Transform t = main.transform;
+        // A background layer that drifts and turns a little each frame.
+        AnimateParallax background = Add<AnimateParallax>(t, "background");
+        background.speed = 0.01f;
+        background.rotationSpeed = 0.1f;
+        // The credits scroll up, from the start each time they open.
         main.creditsWindow = Go(t, "creditsWindow", false);
+        TweenPosition roll = main.creditsWindow.AddComponent<TweenPosition>();
+        roll.from = new Vector3(0f, -400f, 0f);
+        roll.to = new Vector3(0f, 400f, 0f);
+        roll.duration = 10f;
+        Widget<ResetTweens>(main.creditsWindow);
         main.settingsWindow = Go(t, "settingsWindow", false);
+        main.settingsWindow.AddComponent<EnableDisable>();
         main.musicVolumeBar = Add<UISlider>(main.settingsWindow.transform, "musicVolumeBar");
         main.soundFXVolumeBar = Add<UISlider>(main.settingsWindow.transform, "soundFXVolumeBar");
         main.musicVolumeBar.onChange.Add(new EventDelegate(main, "UpdateVolume"));
@@ -423,11 +444,11 @@ public static partial class GameScene
         screenManager.energyPopupScreen = Overlay<EnergyPopupScreen>(uiRoot, "EnergyPopupScreen");
         screenManager.loadingVideoPopup = Overlay<LoadingVideoPopup>(uiRoot, "LoadingVideoPopup");
         screenManager.pongoRescuePopup = Overlay<PongoRescuePopup>(uiRoot, "PongoRescuePopup");
-        // The tutorial windows show the power-up's "how to" text, a static label of the scene.
+        // The tutorial windows show the power-up's "how to" text, a scene label localized from its key.
         screenManager.slowFowardTuto = Overlay<Window>(uiRoot, "SlowFowardTutorial");
-        Add<UILabel>(screenManager.slowFowardTuto.transform, "text").text = Localization.Get("slow_time_how_to");
+        Add<UILabel>(screenManager.slowFowardTuto.transform, "text").gameObject.AddComponent<UILocalize>().key = "slow_time_how_to";
         screenManager.freezeUnitTuto = Overlay<Window>(uiRoot, "FreezeUnitTutorial");
-        Add<UILabel>(screenManager.freezeUnitTuto.transform, "text").text = Localization.Get("freeze_pongo_how_to");
+        Add<UILabel>(screenManager.freezeUnitTuto.transform, "text").gameObject.AddComponent<UILocalize>().key = "freeze_pongo_how_to";
     }
 
     // The inspector's values: the power-ups, the energy and gold items, the 9 skins, the curves.
@@ -606,7 +627,14 @@ public static partial class GameScene
             {
                 Component child = Go(c.transform, field.Name).AddComponent(type);
                 if (type == typeof(AnimateNGUISprite))
+                {
                     Fill(child);
+                    // The shine's frames: the sprites shine_0, shine_1, ... of the blank "shine" sheet.
+                    AnimateNGUISprite shine = (AnimateNGUISprite)child;
+                    shine.spriteName = "shine_";
+                    shine.frameEnding = Resources.LoadAll<Sprite>("shine").Length;
+                    shine.timePerFrame = 0.1f;
+                }
                 value = child;
             }
             if (value != null)

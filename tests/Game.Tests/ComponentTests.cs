@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Firebase.Analytics;
@@ -25,9 +24,9 @@ public class ComponentTests
         return text.Split(part).Length - 1;
     }
 
-    static T Place<T>(string name) where T : Component
+    static T Found<T>() where T : Component
     {
-        return new GameObject(name).AddComponent<T>();
+        return UnityEngine.Object.FindObjectsOfType<T>()[0];
     }
 
     static void Near(Vector3 expected, Vector3 actual, float within = 0.1f)
@@ -106,12 +105,8 @@ public class ComponentTests
     public void TheDOTweenSamplesMoveTurnAndScaleTheirTargets()
     {
         Player player = Play.Start();
-        Basics basics = Place<Basics>("Basics");
-        basics.cubeA = new GameObject("cubeA").transform;
-        basics.cubeB = new GameObject("cubeB").transform;
-        Sequences sequences = Place<Sequences>("Sequences");
-        Transform target = sequences.target = new GameObject("target").transform;
-        player.Do("wait 1");
+        Basics basics = Found<Basics>();
+        Transform target = Found<Sequences>().target;
         Near(new Vector3(-2f, 2f, 0f), basics.cubeA.position);
         Near(new Vector3(-2f, 2f, 0f), basics.cubeB.position);
         player.Do("wait 1");
@@ -119,7 +114,7 @@ public class ComponentTests
         Near(new Vector3(4f, 2f, 0f), target.position);
         Assert.InRange(target.localScale.y, 0.1f, 0.3f);
         Assert.InRange(target.eulerAngles.y, 130f, 140f);
-        player.Do("wait 2");
+        player.Do("wait 3");
         Near(Vector3.zero, target.position, 0.5f);
         Assert.InRange(target.localScale.y, 0.9f, 1f);
     }
@@ -128,19 +123,13 @@ public class ComponentTests
     public void HUDFPSShowsTheFrameRateColouredBySpeed()
     {
         Player player = Play.Start();
-        HUDFPS hud = Place<HUDFPS>("HUDFPS");
-        hud.textFps = hud.gameObject.AddComponent<UILabel>();
+        Assert.Contains("fpsLabel: 30.00", player.Do("show"));
         float frameTime = EngineLoop.frameTime;
         try
         {
-            EngineLoop.frameTime = 1f / 60f;
-            player.Do("wait 1");
-            Assert.Equal("60.00", hud.textFps.text);
-            Assert.Equal(Color.green, hud.textFps.color);
             EngineLoop.frameTime = 0.2f;
-            player.Do("wait 2");
-            Assert.Equal("5.00", hud.textFps.text);
-            Assert.Equal(Color.red, hud.textFps.color);
+            Assert.Contains("fpsLabel: 5.00", player.Do("wait 2", "show"));
+            Assert.Equal(Color.red, Found<HUDFPS>().textFps.color);
         }
         finally { EngineLoop.frameTime = frameTime; }
     }
@@ -157,57 +146,49 @@ public class ComponentTests
     [Fact]
     public void AnimateParallaxMovesAndTurnsItsObjectEachFrame()
     {
-        Play.Start();
-        AnimateParallax parallax = Place<AnimateParallax>("parallax");
-        parallax.speed = 0.1f;
-        parallax.rotationSpeed = 3f;
-        for (int i = 0; i < 10; i++)
-            EngineLoop.Frame();
-        Assert.InRange(parallax.transform.eulerAngles.z, 29.9f, 30.1f);
-        Assert.InRange(parallax.transform.position.x, 0.9f, 1f);
-        Assert.True(parallax.transform.position.y > 0.1f);
+        Player player = Play.Start();
+        Transform background = Found<AnimateParallax>().transform;
+        float angle = background.eulerAngles.z;
+        Vector3 position = background.position;
+        player.Do("wait 1");
+        Assert.InRange(background.eulerAngles.z - angle, 2.9f, 3.1f);
+        Assert.InRange(Vector3.Distance(position, background.position), 0.29f, 0.31f);
     }
 
     [Fact]
     public void AnimateNGUISpriteStepsThroughItsFramesThenHides()
     {
         Player player = Play.Start();
-        AnimateNGUISprite shine = Place<AnimateNGUISprite>("shine");
-        shine.sprite = shine.gameObject.AddComponent<UISprite>();
-        shine.spriteName = "shine_";
-        shine.frameStart = 1;
-        shine.frameEnding = 4;
-        shine.timePerFrame = 0.25f;
-        shine.gameObject.SetActive(false);
-        shine.Animate();
-        Assert.Equal("shine_1", shine.sprite.spriteName);
-        player.Do("wait 0.4");
-        Assert.Equal("shine_2", shine.sprite.spriteName);
+        PowerUpShopScreen shop = ScreenManager.Instance.shopsScreen.powerUpShop;
+        player.Do("press MainScreen.Play", "press LevelSelectScreen.GoToPowerUpShop");
+        AnimateNGUISprite shine = shop.itemShine;
+        Assert.Same(shop.itemsAnimators[0].transform.GetChild(0), shine.transform.parent);
+        Assert.Equal("shine_4", shine.sprite.spriteName);
         Assert.True(shine.gameObject.activeSelf);
-        player.Do("wait 0.5");
-        Assert.Equal("shine_3", shine.sprite.spriteName);
+        player.Do("wait 0.2");
         Assert.False(shine.gameObject.activeSelf);
+        player.Do("press ShopItem.Select @ShopItem1");
+        Assert.Same(shop.itemsAnimators[1].transform.GetChild(0), shine.transform.parent);
+        Assert.True(shine.gameObject.activeSelf);
     }
 
     [Fact]
     public void ResetTweensReplaysItsObjectsTweensWhenEnabled()
     {
         Player player = Play.Start();
-        GameObject go = new GameObject("popup");
-        TweenScale scale = go.AddComponent<TweenScale>();
-        scale.from = Vector3.zero;
-        ResetTweens reset = go.AddComponent<ResetTweens>();
-        reset.tweenAlphas = new List<TweenAlpha>();
-        reset.tweenScales = new List<TweenScale>();
-        reset.tweenPositions = new List<TweenPosition>();
-        player.Do("wait 1.5");
-        Near(Vector3.one, go.transform.localScale);
-        Assert.False(scale.enabled);
-        go.SetActive(false);
-        go.SetActive(true);
-        Near(Vector3.zero, go.transform.localScale);
-        player.Do("wait 0.5");
-        Near(new Vector3(0.5f, 0.5f, 0.5f), go.transform.localScale);
+        Transform credits = ScreenManager.Instance.mainScreen.creditsWindow.transform;
+        player.Do("press MainScreen.ShowCredits", "wait 10");
+        Near(new Vector3(0f, 400f, 0f), credits.localPosition);
+        player.Do("press MainScreen.HideCredits", "press MainScreen.ShowCredits");
+        Near(new Vector3(0f, -360f, 0f), credits.localPosition, 1f);
+    }
+
+    [Fact]
+    public void EnableDisableLogsWhenItsObjectIsShownAndHidden()
+    {
+        Player player = Play.Start();
+        Assert.Equal("Enable\n", Logged(player, "press MainScreen.ShowSettings"));
+        Assert.Equal("Disable\n", Logged(player, "press MainScreen.HideSettings"));
     }
 
     [Fact]

@@ -157,6 +157,15 @@ public class ShopTests
     }
 
     [Fact]
+    public void ThePowerUpTutorialIsInTheChosenLanguage()
+    {
+        Player p = Play.Start();
+        string shown = p.Do("press LanguageItem.Click @flagPortuguese", "press MainScreen.Play", "press PlayerData.AllMoney",
+            "press LevelSelectScreen.GoToPowerUpShop", "press PowerUpShopScreen.Buy", "show");
+        Assert.Contains("SlowFowardTutorial/text: Aperte o botão lento durante a partida.", shown);
+    }
+
+    [Fact]
     public void GoldForRealMoneyIsRefusedByTheStoreUnlessATestPays()
     {
         string save = Play.NewSave();
