@@ -275,10 +275,11 @@ public class AICraw : UnitAI{
 					}
 					if (hit) {
 						StartHunt ();
+						return;
 					}
 				}
 			}
-			// Runs even after a retried hunt succeeds, so the chasing state is cleared here.
+			// Reached only when no retried hunt took over, so the chasing state is cleared here.
 			StopHunt ();
 		}
 

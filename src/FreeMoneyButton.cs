@@ -68,7 +68,7 @@ public class FreeMoneyButton : MonoBehaviour {
 			timeLabel.text = string.Empty;
 		}else{
 			
-			// Only minutes and seconds are shown, so a remaining 2h05m03s shows as "05:03".
+			// Hours, minutes and seconds are shown, so a remaining 2h05m03s shows as "2:05:03".
 			TimeSpan timePassed = PlayerData.Instance.timelastGotFreeMoney.Add( new TimeSpan(0,0,timeInterval) ).Subtract( System.DateTime.Now );
 			string minutes = string.Empty+timePassed.Minutes;
 			
@@ -80,7 +80,7 @@ public class FreeMoneyButton : MonoBehaviour {
 				seconds = "0"+seconds;
 			
 			
-			timeLabel.text = minutes +":"+ seconds;
+			timeLabel.text = timePassed.Hours +":"+ minutes +":"+ seconds;
 			
 			//enable get the free Money button
 			int closeTime = Util.convertDateTimeToInt( System.DateTime.Now );

@@ -45,10 +45,10 @@ public class GoldShopScreen : MonoBehaviour, IScreen {
         nameLabel.text = "????";
         priceLabel.text = "????";
 
-        nameLabel.text = IAPManager.Instance.GetLocalizedTitle(IAPManager.productID[(int)selectedItem.item.product]) + " " + Localization.Get("coins");
-
         try
         {
+            nameLabel.text = IAPManager.Instance.GetLocalizedTitle(IAPManager.productID[(int)selectedItem.item.product]) + " " + Localization.Get("coins");
+
             nameLabel.text = IAPManager.Instance.GetLocalizedTitle(IAPManager.productID[(int)selectedItem.item.product]) + " " + Localization.Get("coins");
             priceLabel.text = IAPManager.Instance.GetLocalizedPrice(IAPManager.productID[(int)selectedItem.item.product]);
 

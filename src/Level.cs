@@ -51,8 +51,8 @@ public class Level
     }
 
     /// <summary>
-    /// Keeps the overlapping corner. Cells beyond the old size stay null, and CopyBoardMap records
-    /// them as -1. E.g. going from 5x9 to 6x9 leaves column 5 null.
+    /// Keeps the overlapping corner. Cells beyond the old size start empty (-1), as in a new level.
+    /// E.g. going from 5x9 to 6x9 adds an empty column 5.
     /// </summary>
     public void UpdateSize(int newWidth, int newHeight)
     {
@@ -81,6 +81,29 @@ public class Level
             }
         }
         unitMap = newUnitMap;
+
+        int[,] newPropMap = new int[newWidth, newHeight];
+        int[,] newThingMap = new int[newWidth, newHeight];
+        for (int i = 0; i < newWidth; i++)
+        {
+            for (int j = 0; j < newHeight; j++)
+            {
+                if (i < width && j < height)
+                {
+                    newPropMap[i, j] = propMap[i, j];
+                    newThingMap[i, j] = thingMap[i, j];
+                }
+                else
+                {
+                    boardMap[i, j] = new BoardPiece(-1);
+                    unitMap[i, j] = new BoardPiece(-1);
+                    newPropMap[i, j] = -1;
+                    newThingMap[i, j] = -1;
+                }
+            }
+        }
+        propMap = newPropMap;
+        thingMap = newThingMap;
 
         width = newWidth;
         height = newHeight;
@@ -269,6 +292,7 @@ public class Level
                 levelClone.thingMap[i, j] = this.thingMap[i, j];
             }
         }
+        levelClone.CopyBoardMap();
         
         return levelClone;
     }

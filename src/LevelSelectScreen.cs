@@ -152,6 +152,7 @@ public class LevelSelectScreen : MonoBehaviour, IScreen
             challengeIcon.SetActive(true);
             challengeLabel.color = new Color(0.4392157f, 0.15294118f, 0.11372549f);
             starCountObject.SetActive(false);
+            challengeButton.onClick.Clear();
         }
     }
 

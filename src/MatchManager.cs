@@ -186,6 +186,7 @@ public class MatchManager : MonoBehaviour
 
         playerBlocks.Clear();
         frozenTerrains.Clear();
+        iceBlockDeployed = new bool[2];
         BoardManager.Instance.playerBlocks.Clear();
 
         InputManager.Instance.gameObject.SetActive(false);

@@ -48,6 +48,20 @@ public class MonetizationManager : MonoBehaviour {
         // Called when the ad click caused the user to leave the application.
         this.bannerView.OnAdLeavingApplication += this.HandleAdLeftApplication;
     }
+    // The video ad singleton outlives this manager, so a reloaded scene's manager must not find
+    // the old one's handlers still registered.
+    private void OnDestroy(){
+        if(this.rewardBasedVideo == null){
+            return;
+        }
+        this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+        this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+        this.rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened;
+        this.rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
+        this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+        this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+        this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication;
+    }
     public void Update()
     {
         deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
@@ -114,6 +128,7 @@ public class MonetizationManager : MonoBehaviour {
     public void DestroyBanner(){
         if(bannerView != null){
             bannerView.Destroy();
+            bannerView = null;
         }
     }
 

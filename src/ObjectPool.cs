@@ -26,7 +26,7 @@ public class ObjectPool
             obj = (GameObject)GameObject.Instantiate(this.pooledObject);
             obj.SetActive(false);
             objectPool.Add(obj);
-            obj.name = " #" + objectPool.Count;
+            obj.name = obj.name + " #" + objectPool.Count;
             obj.transform.parent = poolParent;
 
         }

@@ -329,6 +329,11 @@ public class PlayerData : MonoBehaviour
 			everBoughtItems = ES2.LoadArray<bool>( SaveManager.identifier+"_everBought" );
 		if( ES2.Exists( SaveManager.identifier+"_ownedItems" ))
 			ownedItems = ES2.LoadArray<int>( SaveManager.identifier+"_ownedItems" );
+		// Saves from before the item library grew hold shorter arrays; new items start unbought.
+		Array.Resize( ref items, ItemData.Instance.ItemLibrary.Length );
+		Array.Resize( ref timeBoughtItems, ItemData.Instance.ItemLibrary.Length );
+		Array.Resize( ref everBoughtItems, ItemData.Instance.ItemLibrary.Length );
+		Array.Resize( ref ownedItems, ItemData.Instance.ItemLibrary.Length );
 		
 		bool[] skinBools = ES2.LoadArray<bool>( SaveManager.identifier+"_boughtSkins");
 		for( int i=0; i<skinBools.Length; i++){
@@ -425,6 +430,9 @@ public class PlayerData : MonoBehaviour
 		
 		ES2.Delete( SaveManager.identifier+"_pongoTrappedEvents" );
 		ES2.Delete( SaveManager.identifier+"_pongoReleasedEvents" );
+		ES2.Delete( SaveManager.identifier+"_pongo2TrappedEvents" );
+		ES2.Delete( SaveManager.identifier+"_pongo2ReleasedEvents" );
+		ES2.Delete( SaveManager.identifier+"_completedChapters" );
 		
 		ES2.Delete( SaveManager.identifier+"_hasBoughtRealMoneyItem" );
 		

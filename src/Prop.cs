@@ -16,7 +16,7 @@ public class Prop : MonoBehaviour {
         variation = (position[1] % 2 + position[0] % 2) % 2;
         if (sprites.Length > variation) {
             sprites[variation].gameObject.SetActive(true);
-            sprites[variation % 2].gameObject.SetActive(false);
+            sprites[(variation + 1) % sprites.Length].gameObject.SetActive(false);
         }
     }
 

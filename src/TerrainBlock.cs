@@ -284,13 +284,14 @@ public class TerrainBlock : MonoBehaviour {
 						CreatePlayerBlock();
 					}
 				}
+				// One ice block for the tile, however many units were pushed off it.
 				if(Util.isValidUnit(unitEntering)){
 						unitEntering.movementController.PushBack();
-						CreatePlayerBlock();
+						if(playerBlock == null) CreatePlayerBlock();
 				}
 				if(Util.isValidUnit(unitLeaving)){
 						unitLeaving.movementController.PushFoward();
-						CreatePlayerBlock();
+						if(playerBlock == null) CreatePlayerBlock();
 				}
 			}
 			// Registration comes after the block exists so its appearance can follow the returned

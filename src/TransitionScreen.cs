@@ -8,7 +8,7 @@ public class TransitionScreen : MonoBehaviour, IScreen
 	{
 		gameObject.SetActive(true);
 
-		chapterImage.sprite2D = LevelSelectScreen.Instance.chapterImages[LevelManager.Instance.currentChapterIndex];
+		chapterImage.sprite2D = LevelSelectScreen.Instance.chapterImages[LevelManager.Instance.currentChapterIndex - 1];
 	}
 
 	public void Hide()

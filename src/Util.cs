@@ -84,7 +84,7 @@ public class Util : MonoBehaviour {
 
     public static bool Opposite(Util.direction direction1, Util.direction direction2)
     {
-        return (((int)direction1 - (int)direction2)%2)==0;
+        return (((int)direction1 - (int)direction2 + 4)%4)==2;
     }
 
     public static int LineLength() {

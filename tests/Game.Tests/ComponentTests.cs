@@ -58,6 +58,8 @@ public class ComponentTests
         Player player = Play.Start(save);
         Assert.Contains("playerMoneyLabel: 99999", player.Do("press MainScreen.Play", "show"));
         player.Do("press SaveManager.DeleteData");
+        foreach (string key in new[] { "_completedChapters", "_pongo2TrappedEvents", "_pongo2ReleasedEvents" })
+            Assert.False(ES2.Exists(SaveManager.identifier + key));
         Assert.Contains("playerMoneyLabel: 0\n", Play.Start(save).Do("press MainScreen.Play", "show"));
     }
 
@@ -207,6 +209,7 @@ public class ComponentTests
         Player player = Play.Start();
         player.Do("press MainScreen.Play", "press PlayerData.UnlockAllChapters", "press LevelSelectScreen.ShowLevels 1",
             "press LevelButton.Click @1", "press ScreenManager.Show transition");
+        Assert.Equal("ChapterImage_01", Found<TransitionScreen>().chapterImage.sprite2D.name);
         string shown = player.Do("press TransitionScreen.NextLevel", "show");
         Assert.Contains("screen: match", shown);
         Assert.Contains("levelNumber: Level 2", shown);

@@ -89,6 +89,10 @@ public class EditorTests
         Assert.Equal(new[] { goal, button, spike }, new[] { Cell(1, 1), Cell(1, 2), Cell(2, 1) });
         player.Do("press LevelDesignScreen.InvertVertical");
         Assert.Equal(new[] { goal, button, spike }, new[] { Cell(1, 4), Cell(1, 3), Cell(2, 4) });
+        // A level grown by a column still pushes, with the new column empty.
+        Edited().UpdateSize(11, 6);
+        player.Do("key left");
+        Assert.Equal(new[] { goal, "-1 -1 -1 -1" }, new[] { Cell(0, 4), Cell(10, 0) });
     }
 
     [Fact]

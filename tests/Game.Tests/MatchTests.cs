@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,11 @@ public class MatchTests
         Assert.Contains("  2  #      .      #      B0     #      #", shown);
         Assert.Contains("  1  #      .   p^ #      #      #      #", shown);
         Assert.Equal(new Vector2(3f, 3f), (Vector2)Camera.main.transform.position);
+        // Level 1-2 has two bushes, at (0,0) and (5,7): their cells pick the first variation alone.
+        Open(1, 2);
+        Prop[] props = UnityEngine.Object.FindObjectsOfType<Prop>();
+        Assert.Equal(2, props.Length);
+        Assert.All(props, prop => Assert.Equal(new[] { true, false }, prop.sprites.Select(s => s.gameObject.activeSelf)));
     }
 
     [Fact]
@@ -113,6 +119,9 @@ public class MatchTests
         player.Do("tap 1 1");
         Assert.False(Tile(1, 1).frozen);
         Assert.False(Pongo.outOfGame);
+        // A restart frees the ice block slots.
+        player.Do("press MatchScreen.Restart");
+        Assert.DoesNotContain(true, MatchManager.Instance.iceBlockDeployed);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -138,7 +139,8 @@ public class ShopTests
     [Fact]
     public void APowerUpIsBoughtWithGoldAndItsFirstPurchaseShowsItsTutorial()
     {
-        Player p = Play.Start();
+        string save = Play.NewSave();
+        Player p = Play.Start(save);
         string shown = p.Do("press MainScreen.Play", "press LevelSelectScreen.GoToPowerUpShop", "press ShopItem.Select @ShopItem1", "show");
         Assert.Contains("nameLabel: Freeze Pongo", shown);
         Assert.Contains("priceLabel: 500", shown);
@@ -154,6 +156,14 @@ public class ShopTests
         p.Do("press Window.Hide", "press PowerUpShopScreen.Buy");
         Assert.False(Open(ScreenManager.Instance.freezeUnitTuto));
         Assert.Contains("numberOfOwned: 6", p.Do("show"));
+        // A save from before Freeze Pongo joined the library still loads, and it can be bought.
+        foreach (string key in new[] { "_powerUps", "_everBought" })
+            ES2.Save(new[] { false }, SaveManager.identifier + key);
+        ES2.Save(new[] { 0 }, SaveManager.identifier + "_ownedItems");
+        ES2.Save(new[] { 0L }, SaveManager.identifier + "_powerUpsTime");
+        Play.Start(save).Do("press MainScreen.Play", "press LevelSelectScreen.GoToPowerUpShop", "press ShopItem.Select @ShopItem1",
+            "press PowerUpShopScreen.Buy");
+        Assert.Equal(3, Data.ownedItems[1]);
     }
 
     [Fact]
@@ -182,9 +192,14 @@ public class ShopTests
         StandInStore.payForTests = true;
         Assert.Contains("banner destroyed", Logged(() => p.Do("press Header.OpenGoldShop", "press GoldShopItem.Select @GoldShopItem2", "press GoldShopScreen.Buy")));
         Assert.Contains("playerMoneyLabel: 5000", p.Do("show"));
-        Play.Start(save);
+        p = Play.Start(save);
         Assert.Equal(5000, Data.dinheiro);
         Assert.True(Data.hasBoughtRealMoneyItem);
+        // With the store unreachable (never initialized), the shop shows its no-connection window.
+        typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        p.Do("press MainScreen.Play", "press Header.OpenGoldShop");
+        Assert.True(GoldShopScreen.Instance.noConnectionWindow.activeSelf);
+        Assert.False(GoldShopScreen.Instance.buyButton.activeSelf);
     }
 
     [Fact]
@@ -260,7 +275,7 @@ public class ShopTests
         string save = Play.NewSave();
         Player p = Play.Start(save);
         p.Do("press FreeMoneyButton.Click");
-        Assert.Contains("FreeMoneyButton/timeLabel: 59:5", p.Do("press FreeMoneyButton.Click", "show"));
+        Assert.Contains("FreeMoneyButton/timeLabel: 2:59:5", p.Do("press FreeMoneyButton.Click", "show"));
         Assert.Equal(200, Data.dinheiro);
         Data.timelastGotFreeMoney = DateTime.Now.AddHours(-3).AddMinutes(-1);
         Data.Save();
